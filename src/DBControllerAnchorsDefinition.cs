@@ -130,6 +130,75 @@ namespace MShapeGUI {
             return retVal;
         }
 
+        /// <summary>
+        /// Builds the connection string from the four settings, whose registry value names are
+        /// the connection-string keywords. The stored password is the text the login dialog
+        /// encrypted with AnchorTripleDES for the Windows login name, so it is decrypted here.
+        /// </summary>
+        public string GetStringConnection(string user_id, string data_source, string initial_catalog, string password) {
+            SqlConnectionStringBuilder builder = null;
+            AnchorTripleDES td3 = null;
+            string clearpassword = "";
+
+            if (password != null && password.Length > 0) {
+                td3 = new AnchorTripleDES(AnchorTripleDES.Getkey(WindowsIdentity.GetCurrent().Name),
+                                          AnchorTripleDES.Getiv());
+                clearpassword = td3.Decrypt(password);
+            }
+            builder = new SqlConnectionStringBuilder();
+            builder["user id"] = user_id;
+            builder["data source"] = data_source;
+            builder["initial catalog"] = initial_catalog;
+            builder["password"] = clearpassword;
+            return builder.ConnectionString;
+        }
+
+        /// <summary>
+        /// Tells whether the definition database can be opened. When it cannot, the settings are
+        /// asked with the login dialog, prefilled with the current ones, then stored and tried
+        /// again until the database opens or the dialog is cancelled. The dialog is not shown when
+        /// the user asked not to be asked again, unless bforceask is true.
+        /// </summary>
+        public bool CanOpenDBConnection(bool bforceask) {
+            bool bcanopen = false;
+            bool bask = true;
+            DialogAnchorsLogin dlg = null;
+
+            while (bcanopen == false && bask == true) {
+                try {
+                    if (this.sqlConnectionAnchorsDefinition.State == ConnectionState.Closed) {
+                        sqlConnectionAnchorsDefinition.ConnectionString = GetStringConnection(user_id, data_source, initial_catalog, password);
+                        this.sqlConnectionAnchorsDefinition.Open();
+                    }
+                    this.sqlConnectionAnchorsDefinition.Close();
+                    bcanopen = true;
+                }
+                catch (SqlException e) {
+                    Console.WriteLine(e.Message);
+                }
+                if (bcanopen == false) {
+                    bask = false;
+                    if (m_avoidaskparameters == false || bforceask == true) {
+                        dlg = new DialogAnchorsLogin(WindowsIdentity.GetCurrent().Name, user_id, data_source, initial_catalog, password);
+                        if (dlg.ShowDialog() == DialogResult.OK) {
+                            user_id = dlg.user_id;
+                            data_source = dlg.data_source;
+                            initial_catalog = dlg.initial_catalog;
+                            password = dlg.password;
+                            m_avoidaskparameters = dlg.bdonaskagain;
+                            ChangeConfigValue("user id", user_id);
+                            ChangeConfigValue("data source", data_source);
+                            ChangeConfigValue("initial catalog", initial_catalog);
+                            ChangeConfigValue("password", password);
+                            ChangebConfigValue("noaskparameters", m_avoidaskparameters);
+                            bask = true;
+                        }
+                    }
+                }
+            }
+            return bcanopen;
+        }
+
         public string GetDirectStringConnection() {
             string ds = GetStringConnection(user_id, data_source, initial_catalog, password);
             return ds;

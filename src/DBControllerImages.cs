@@ -75,7 +75,7 @@ namespace MShapeGUI
                 da =(DataAnchorImage)cacheImage[num_current_add];
                 if(da != null)
                 {
-                    da.Dispose();
+                    da.ReleaseImage();
                     cacheImage[num_current_add] = null;
                 }
             }
@@ -96,7 +96,7 @@ namespace MShapeGUI
                 da =(DataAnchorImage)cacheImage[i];
                 if(da != null)
                 {
-                    da.Dispose();               
+                    da.ReleaseImage();               
                     cacheImage[i] = null;
                 }
             }            

@@ -297,6 +297,55 @@ namespace MShapeGUI {
       }
 
       /// <summary>
+      /// Same fallback order as GetImage: the own image's size, else the inherited one's. Size is
+      /// left as passed and false is returned when neither exists.
+      /// </summary>
+      public bool GetImageSize(ref Size ImageSize) {
+         bool found = false;
+
+         if (GetImageData()!=null) {
+            ImageSize = GetImageData().GetSize();
+            found = true;
+         } else if (GetInheritImageData()!=null) {
+            ImageSize = GetInheritImageData().GetSize();
+            found = true;
+         }
+         return (found);
+      }
+
+      /// <summary>
+      /// The own male point, else the inherited one; false when neither exists.
+      /// </summary>
+      public bool GetImageMalePoint(ref Point MalePoint) {
+         bool found = false;
+
+         if (GetImagePointMaleData()!=null) {
+            MalePoint = GetImagePointMaleData().GetPoint();
+            found = true;
+         } else if (GetInheritImagePointMaleData()!=null) {
+            MalePoint = GetInheritImagePointMaleData().GetPoint();
+            found = true;
+         }
+         return (found);
+      }
+
+      /// <summary>
+      /// The own female point, else the inherited one; false when neither exists.
+      /// </summary>
+      public bool GetImageFemalePoint(ref Point FemalePoint) {
+         bool found = false;
+
+         if (GetImagePointFemaleData()!=null) {
+            FemalePoint = GetImagePointFemaleData().GetPoint();
+            found = true;
+         } else if (GetInheritImagePointFemaleData()!=null) {
+            FemalePoint = GetInheritImagePointFemaleData().GetPoint();
+            found = true;
+         }
+         return (found);
+      }
+
+      /// <summary>
       /// Gives the id of the anchor that supplies the description: this anchor's id when it has its
       /// own, the inherited owner's IdAnchor otherwise, and -1 when neither exists. The three image
       /// and point variants below follow the same rule.
@@ -385,7 +434,7 @@ namespace MShapeGUI {
          m_InheritImagePointFemaleData = InheritImagePointFemaleData;
       }
       /// <summary>
-      /// The image object gets its dy() call before the reference is dropped. The definition is
+      /// The image object gets its ReleaseImage() call before the reference is dropped. The definition is
       /// marked modified only when there was an own image; inherited data is left untouched. The
       /// three Remove methods below follow the same pattern.
       /// </summary>
@@ -395,7 +444,7 @@ namespace MShapeGUI {
          if (GetImageData()!=null) {
             img = GetImageData();
             if ( img != null ) {
-               img.dy();
+               img.ReleaseImage();
             }
             SetImageData(null);
             SetbModified(true);
@@ -408,7 +457,7 @@ namespace MShapeGUI {
          if (GetDescriptionData()!=null) {
             descrip = GetDescriptionData();
             if ( descrip != null ) {
-               descrip.ea();
+               descrip.ReleaseDescription();
             }
             SetDescriptionData(null);
             SetbModified(true);
@@ -421,7 +470,7 @@ namespace MShapeGUI {
          if (GetImagePointMaleData()!=null) {
             imagepoint = GetImagePointMaleData();
             if ( imagepoint != null ) {
-               imagepoint.dz();
+               imagepoint.ReleaseImagePoints();
             }
             SetImagePointMaleData(null);
             SetbModified(true);
@@ -434,7 +483,7 @@ namespace MShapeGUI {
          if (GetImagePointFemaleData()!=null) {
             imagepoint = GetImagePointFemaleData();
             if ( imagepoint != null ) {
-               imagepoint.dz();
+               imagepoint.ReleaseImagePoints();
             }
             SetImagePointFemaleData(null);
             SetbModified(true);
@@ -473,7 +522,7 @@ namespace MShapeGUI {
          }
       }
       /// <summary>
-      /// Any existing own image gets dy() and is replaced with a fresh DataAnchorImage, so no
+      /// Any existing own image gets ReleaseImage() and is replaced with a fresh DataAnchorImage, so no
       /// earlier field survives a new upload. Both the definition and the new image are marked
       /// modified.
       /// </summary>
@@ -483,7 +532,7 @@ namespace MShapeGUI {
          if (GetImageData()!=null) {
             img = GetImageData();				
             if (img != null) {
-               img.dy();
+               img.ReleaseImage();
             }
             SetImageData(null);		
          }

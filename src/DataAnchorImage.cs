@@ -107,6 +107,15 @@ namespace MShapeGUI
         }
 
         /// <summary>
+        /// Returns the record's own field by reference, so an assignment such as
+        /// GetSize().Width = 10 lands in the record.
+        /// </summary>
+        public ref Size GetSize()
+        {
+            return ref this.m_Size;
+        }
+
+        /// <summary>
         /// The reference is stored without a copy, so the caller and this record share the Image.
         /// </summary>
         public void SetImage(Image sImage)

@@ -79,6 +79,15 @@ namespace MShapeGUI
             return this.m_IdImage;
         }
 
+        /// <summary>
+        /// Returns the record's own field by reference, so an assignment such as
+        /// GetPoint().X = 10 lands in the record.
+        /// </summary>
+        public ref Point GetPoint()
+        {
+            return ref this.m_Point;
+        }
+
         [return: MarshalAs(UnmanagedType.U1)]
         public bool GetbDeprecated()
         {

@@ -76,6 +76,11 @@ namespace MShapeGUI
             return this.m_UserName;
         }
 
+        public DateTime GetDate()
+        {
+            return this.m_Date;
+        }
+
         public int GetIdUser()
         {
             return this.m_IdUser;

@@ -4,7 +4,6 @@ using System.Drawing.Drawing2D;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.IO;
-using MODELDATAPROCESS;
 using System.Data.SqlClient;
 using System.Resources;
 
@@ -208,6 +207,16 @@ namespace MShapeGUI
 		//		UPDATE DISPLAY FUNCTIONS
 		//
 		//*************************************************************************
+
+		//Update type name and id
+		private void UpdateAnchorData()
+		{
+			// Filled from the controller, so the type name is not marked modified here.
+			bNotSetModified = true;
+			textBoxTypeName.Text = anchorsEditC.GetTextTypeName();
+			textBoxIdAnchorDefinition.Text = anchorsEditC.GetCurrentAnchorDefinitionId().ToString();
+			bNotSetModified = false;
+		}
 
 		//Update description
 		private void UpdateDescriptionData()
@@ -807,6 +816,38 @@ namespace MShapeGUI
 			}
 		}
 
+		//Paint the arrows to the male and female points
+		private void pictureBoxPreviewImage_Paint(object sender, PaintEventArgs e)
+		{
+			Color colordrawline;
+			Pen pen = null;
+			Point endpoint;
+
+			// Each arrow starts at the bottom of the preview, centred under its indicator box, and
+			// takes the indicator's colour. A point being placed follows the mouse.
+			start_point_Male = new Point(pictureBoxMalePoint.Width/2 + (pictureBoxMalePoint.Left - pictureBoxPreviewImage.Left) - 2,
+				pictureBoxPreviewImage.Height - 5);
+			start_point_Female = new Point(pictureBoxFemalePoint.Width/2 + (pictureBoxFemalePoint.Left - pictureBoxPreviewImage.Left) - 2,
+				pictureBoxPreviewImage.Height - 5);
+
+			if(bimageset == true && (bradioButtonMale == true || bMaleDefined == true))
+			{
+				endpoint = (bradioButtonMale == true) ? mouse_move_point : mouse_Male_point;
+				colordrawline = pictureBoxMalePoint.BackColor;
+				pen = new Pen(colordrawline, 2f);
+				e.Graphics.DrawLine(pen, start_point_Male, endpoint);
+				DrawArrow(e.Graphics, ref start_point_Male, ref endpoint, ref colordrawline);
+			}
+			if(bimageset == true && (bradioButtonFemale == true || bFemaleDefined == true))
+			{
+				endpoint = (bradioButtonFemale == true) ? mouse_move_point : mouse_Female_point;
+				colordrawline = pictureBoxFemalePoint.BackColor;
+				pen = new Pen(colordrawline, 2f);
+				e.Graphics.DrawLine(pen, start_point_Female, endpoint);
+				DrawArrow(e.Graphics, ref start_point_Female, ref endpoint, ref colordrawline);
+			}
+		}
+
 		//Cancel male tracking
 		private void CancelMaleTracking()
 		{
@@ -1326,6 +1367,34 @@ namespace MShapeGUI
 				return;
 			}
 			Dispose(true);
+		}
+
+		//Action on Button Apply
+		private unsafe void buttonApply_Click(object sender, System.EventArgs e)
+		{
+			int id1;
+			int id2;
+			bool pretestdone;
+
+			if(anchorsEditC.isModified() == true)
+			{
+				// A stored definition is tested first for what the update would change below it;
+				// the points that would be lost were confirmed when the image was changed.
+				pretestdone = false;
+				if(anchorsEditC.GetCurrentAnchorDefinitionId() > 0)
+				{
+					id1 = 0;
+					id2 = 0;
+					anchorsEditC.IfUpdateCurrentAnchor(&id1, &id2);
+					pretestdone = true;
+				}
+				if(anchorsEditC.SetAnchorDefinitionToDB(pretestdone) == true)
+				{
+					bDataModified = false;
+				}
+				UpdateAnchorData();
+			}
+			buttonApply.Enabled = anchorsEditC.isModified();
 		}
 
 		//Action Button Cancel

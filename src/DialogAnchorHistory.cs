@@ -238,6 +238,38 @@ namespace MShapeGUI
 			UpdateListViewHistoryNode();
 		}
 
+		/// <summary>
+		/// One row per log entry, one column per header. An id that is missing (0) shows the
+		/// IDS_NONE text, which the numeric sorter treats apart.
+		/// </summary>
+		private void UpdateListViewHistoryNode()
+		{
+			ArrayList par_ArrayListActionLog = anchorsHistoryDC.GetCurrentAnchorDefinition();
+			string par_none = anchorsHistoryDC.GetResourceText("IDS_NONE");
+			DataAnchorLog par_Log;
+			ListViewItem par_Item;
+
+			listViewHistoryNode.BeginUpdate();
+			listViewHistoryNode.Items.Clear();
+			if (par_ArrayListActionLog != null)
+			{
+				for (int i = 0; i < par_ArrayListActionLog.Count; i++)
+				{
+					par_Log = (DataAnchorLog)par_ArrayListActionLog[i];
+					par_Item = new ListViewItem(par_Log.GetId().ToString());
+					par_Item.SubItems.Add(par_Log.GetUserNameA());
+					par_Item.SubItems.Add(par_Log.GetActionsLog_Description());
+					par_Item.SubItems.Add(par_Log.GetDate().ToString("yyyy-MM-dd HH:mm:ss"));
+					par_Item.SubItems.Add(par_Log.GetCodeActionsLog_Description());
+					par_Item.SubItems.Add((par_Log.GetIdImage() != 0) ? par_Log.GetIdImage().ToString() : par_none);
+					par_Item.SubItems.Add((par_Log.GetIdPoint() != 0) ? par_Log.GetIdPoint().ToString() : par_none);
+					par_Item.SubItems.Add((par_Log.GetIdAnchor() != 0) ? par_Log.GetIdAnchor().ToString() : par_none);
+					listViewHistoryNode.Items.Add(par_Item);
+				}
+			}
+			listViewHistoryNode.EndUpdate();
+		}
+
 		private void listViewHistoryNode_ColumnClick(object sender, System.Windows.Forms.ColumnClickEventArgs e)
 		{
 			// Determine if clicked column is already the column that is being sorted.

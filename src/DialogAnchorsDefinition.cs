@@ -824,6 +824,39 @@ namespace MShapeGUI
 		{
 			listViewSearch_ItemActivate(sender, e);
 		}
+
+		private void buttonSearch_Click(object sender, System.EventArgs e)
+		{
+			System.Collections.ArrayList	arrayListFound = null;
+			System.Windows.Forms.ListViewItem	listViewItem = null;
+			System.Int32	k;
+			System.Int32	numidata;
+			System.Int32	numdeprecated;
+			System.String	strname = null;
+
+			listViewSearch.BeginUpdate();
+			listViewSearch.Items.Clear();
+			if(textBoxSearch.Text.Length > 0)
+			{
+				arrayListFound = anchorsDC.SearchAnchors(textBoxSearch.Text);
+				for(k = 0; k < arrayListFound.Count; k+=3)
+				{
+					numidata = Convert.ToInt32(arrayListFound[k].ToString());
+					strname = arrayListFound[k+1].ToString();
+					numdeprecated = Convert.ToInt32(arrayListFound[k+2].ToString());
+					// Deprecated definitions are listed only while they are shown in the tree.
+					if(numdeprecated == 0 || bModeShowDeprecated)
+					{
+						listViewItem = new System.Windows.Forms.ListViewItem(strname);
+						listViewItem.Tag = numidata;
+						if(numdeprecated != 0)
+							listViewItem.ForeColor = System.Drawing.Color.Orange;
+						listViewSearch.Items.Add(listViewItem);
+					}
+				}
+			}
+			listViewSearch.EndUpdate();
+		}
 		#endregion
 
 		#region events handling for updating treenodes
@@ -1342,6 +1375,127 @@ namespace MShapeGUI
 			return retbool;
 		}
 
+		private unsafe void UpdatePreview(System.Windows.Forms.TreeNode pTreeNode)
+		{
+			DataAnchorDefinition	dataanchor = null;
+			System.String	localstring = null;
+			System.Int32	num_id;
+			bool	okdefine;
+
+			dataanchor = null;
+			if(pTreeNode != null)
+			{
+				num_id = Convert.ToInt32(pTreeNode.Tag.ToString());
+				// Own parts, and the inherited ones for the parts it lacks.
+				dataanchor = anchorsDC.GetAnchorDefinition(num_id, false);
+			}
+			anchorsDC.SetCurrentAnchorDefinition(dataanchor);
+
+			textBoxIdAnchorDefinition.Text = anchorsDC.GetAnchorDefinitionId().ToString();
+			textBoxTypeName.Text = anchorsDC.GetTextTypeName();
+
+			// Without a description or image the getters give the resource key to show.
+			okdefine = false;
+			localstring = "IDS_NOTHINGDEFINE";
+			if(dataanchor != null)
+				localstring = dataanchor.GetTextDescription(&okdefine);
+			if(okdefine == false)
+				localstring = anchorsDC.GetResourceText(localstring);
+			textBoxDescriptionType.Text = localstring;
+
+			okdefine = false;
+			localstring = "IDS_NOTHINGDEFINE";
+			if(dataanchor != null)
+				localstring = dataanchor.GetTextImageName(&okdefine);
+			if(okdefine == false)
+				localstring = anchorsDC.GetResourceText(localstring);
+			textBoxImageName.Text = localstring;
+
+			UpdateImagePreview();
+			ResetPointsPictureColors();
+			ResetInheritColors();
+			if(bshowInheritColors)
+				UpdatePreviewInheritColors(pTreeNode);
+			pictureBoxPreviewImageType.Invalidate(true);
+		}
+
+		private void UpdatePreviewInheritColors(System.Windows.Forms.TreeNode pTreeNode)
+		{
+			System.Int32[]	IdInherits = null;
+			System.Collections.ArrayList	IdAncestors = null;
+			System.Int32	numi;
+			System.Int32	numcolor;
+			System.Int32	id_color;
+
+			ResetInheritColors();
+			ResetPointsPictureColors();
+			if(pTreeNode != null)
+			{
+				IdInherits = new int[(int)_inheritNode.NodeEnd];
+				IdInherits[(int)_inheritNode.NodeDescription] = anchorsDC.GetIdInheritDescription();
+				IdInherits[(int)_inheritNode.NodeImage] = anchorsDC.GetIdInheritImage();
+				IdInherits[(int)_inheritNode.NodeImapeMalePoint] = anchorsDC.GetIdInheritImageMalePoint();
+				IdInherits[(int)_inheritNode.NodeImapeFemalePoint] = anchorsDC.GetIdInheritImageFemalePoint();
+
+				// Parts that come from the same ancestor share its colour.
+				IdAncestors = new System.Collections.ArrayList();
+				for(numi = 0; numi < (int)_inheritNode.NodeEnd; numi++)
+				{
+					id_color = -1;
+					if(IdInherits[numi] == anchorsDC.GetAnchorDefinitionId())
+					{
+						id_color = (int)_num_color.num_color_no_inherit;
+					}
+					else if(IdInherits[numi] > 0)
+					{
+						numcolor = IdAncestors.IndexOf(IdInherits[numi]);
+						if(numcolor < 0)
+						{
+							IdAncestors.Add(IdInherits[numi]);
+							numcolor = IdAncestors.Count - 1;
+						}
+						id_color = (int)_num_color.num_color_start_inherit + numcolor;
+						if(numi == (int)_inheritNode.NodeImapeMalePoint)
+						{
+							DrawLineColorMale = id_color;
+							pictureBoxMalePoint.BackColor = inheritColorArray[id_color];
+						}
+						if(numi == (int)_inheritNode.NodeImapeFemalePoint)
+						{
+							DrawLineColorFemale = id_color;
+							pictureBoxFemalePoint.BackColor = inheritColorArray[id_color];
+						}
+					}
+					ColorInherit(pTreeNode, id_color, IdInherits[numi], numi);
+				}
+			}
+			pictureBoxPreviewImageType.Invalidate(true);
+		}
+
+		private void pictureBoxPreviewImageType_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
+		{
+			System.Drawing.Color	colordrawline;
+			System.Drawing.Pen	myPen = null;
+
+			// Each arrow starts at the bottom of the preview, under its indicator box.
+			start_point_Male = new Point(pictureBoxMalePoint.Width/2+(pictureBoxMalePoint.Left-pictureBoxPreviewImageType.Left)-2, pictureBoxPreviewImageType.Height-5);
+			start_point_Female = new Point(pictureBoxFemalePoint.Width/2+(pictureBoxFemalePoint.Left-pictureBoxPreviewImageType.Left)-2, pictureBoxPreviewImageType.Height-5);
+			if(boktakePaintlineMale)
+			{
+				colordrawline = inheritColorArray[DrawLineColorMale];
+				myPen = new System.Drawing.Pen(colordrawline, 2);
+				e.Graphics.DrawLine(myPen, start_point_Male, picture_Male_point);
+				DrawArrow(e.Graphics, ref start_point_Male, ref picture_Male_point, ref colordrawline);
+			}
+			if(boktakePaintlineFemale)
+			{
+				colordrawline = inheritColorArray[DrawLineColorFemale];
+				myPen = new System.Drawing.Pen(colordrawline, 2);
+				e.Graphics.DrawLine(myPen, start_point_Female, picture_Female_point);
+				DrawArrow(e.Graphics, ref start_point_Female, ref picture_Female_point, ref colordrawline);
+			}
+		}
+
 		private void UpdateImagePreview()
 		{
 			System.Drawing.Image	localimage = null;
@@ -1638,6 +1792,7 @@ namespace MShapeGUI
 			menuItemSeparator2.Visible = okvisible;
 			menuItemHistory.Visible = okvisible;
 			menuItemInheritColors.Visible = okvisible;
+			menuItemShowDeprecated.Visible = okvisible;
 			bModeShowDeprecated = okvisible;
 			menuItemMoveMode.Checked = bModeMove;
 			menuItemShowDeprecated.Checked = bModeShowDeprecated;

@@ -229,7 +229,8 @@ namespace MShapeGUI
 
 					msg		= String.Format(" {0} : {1}", dlg.GetItemIdSelected(), strName);
 
-					// Only the displayed text is replaced here.
+					// The chosen code replaces the entry, so the list handed back follows the line.
+					tListAnchorType[nSelIndex] = dlg.GetItemIdSelected();
 					listBoxAnchorsType.Items[nSelIndex] = msg;
 				}
 			}
@@ -243,6 +244,29 @@ namespace MShapeGUI
 			{
 				buttonEdit_Click(sender, e);
 			}
+		}
+
+		/// <summary>
+		/// Ecrit la liste dans l'objet de l'hôte, sous la forme lue : codes séparés par des virgules.
+		/// </summary>
+		private unsafe void buttonOk_Click(object sender, System.EventArgs e)
+		{
+			string			strType;
+			IEnumerator		myEnumerator;
+
+			strType			= "";
+			myEnumerator	= tListAnchorType.GetEnumerator();
+			while(myEnumerator.MoveNext())
+			{
+				if (strType.Length != 0)
+				{
+					strType += ",";
+				}
+				strType += myEnumerator.Current.ToString();
+			}
+			*(object*)pListAnchor	= strType;
+
+			Dispose(true);
 		}
 
 		private void buttonCancel_Click(object sender, System.EventArgs e)

@@ -258,7 +258,7 @@ namespace MShapeGUI
 		}
 
 		/// <summary>
-		/// eb() is called on the outgoing definition before the reference is replaced; the new
+		/// Destroy() is called on the outgoing definition before the reference is replaced; the new
 		/// value may be null, which clears the selection.
 		/// </summary>
 		public void SetCurrentAnchorDefinition(DataAnchorDefinition CurrentAnchorDefinitionData)
@@ -267,7 +267,7 @@ namespace MShapeGUI
 			{
 				if (m_CurrentAnchorDefinitionData != null)
 				{
-					m_CurrentAnchorDefinitionData.eb();
+					m_CurrentAnchorDefinitionData.Destroy();
 				}
 			}
 

@@ -381,6 +381,64 @@ namespace MShapeGUI
 		}
 
 
+		public bool GetMalePoint(ref Point malePoint)
+		{
+			bool bResult = false;
+
+			if (GetCurrentAnchorDefinitionData() != null &&
+				GetCurrentAnchorDefinitionData().GetImagePointMaleData() != null)
+			{
+				malePoint = GetCurrentAnchorDefinitionData().GetImagePointMaleData().GetPoint();
+				bResult = true;
+			}
+			return (bResult);
+		}
+
+		/// <summary>
+		/// An inherited point deprecated by a new own image is not given out, so it is not shown.
+		/// The same rule applies to GetInheritFemalePoint.
+		/// </summary>
+		public bool GetInheritMalePoint(ref Point malePoint)
+		{
+			bool bResult = false;
+
+			if (GetCurrentAnchorDefinitionData() != null &&
+				GetCurrentAnchorDefinitionData().GetInheritImagePointMaleData() != null &&
+				GetCurrentAnchorDefinitionData().GetInheritImagePointMaleData().GetbDeprecated() == false)
+			{
+				malePoint = GetCurrentAnchorDefinitionData().GetInheritImagePointMaleData().GetPoint();
+				bResult = true;
+			}
+			return (bResult);
+		}
+
+		public bool GetFemalePoint(ref Point femalePoint)
+		{
+			bool bResult = false;
+
+			if (GetCurrentAnchorDefinitionData() != null &&
+				GetCurrentAnchorDefinitionData().GetImagePointFemaleData() != null)
+			{
+				femalePoint = GetCurrentAnchorDefinitionData().GetImagePointFemaleData().GetPoint();
+				bResult = true;
+			}
+			return (bResult);
+		}
+
+		public bool GetInheritFemalePoint(ref Point femalePoint)
+		{
+			bool bResult = false;
+
+			if (GetCurrentAnchorDefinitionData() != null &&
+				GetCurrentAnchorDefinitionData().GetInheritImagePointFemaleData() != null &&
+				GetCurrentAnchorDefinitionData().GetInheritImagePointFemaleData().GetbDeprecated() == false)
+			{
+				femalePoint = GetCurrentAnchorDefinitionData().GetInheritImagePointFemaleData().GetPoint();
+				bResult = true;
+			}
+			return (bResult);
+		}
+
 		public bool isModified()
 		{
 			bool result = false;
@@ -412,7 +470,7 @@ namespace MShapeGUI
 					DataAnchorImage temp = GetCurrentAnchorDefinitionData().GetImageData();
 					if (temp != null)
 					{
-						temp.Dispose();
+						temp.ReleaseImage();
 					}
 					GetCurrentAnchorDefinitionData().SetImageData(null);
 				}

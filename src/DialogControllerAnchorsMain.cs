@@ -261,6 +261,21 @@ namespace MShapeGUI
 		}
 
 
+		/// <summary>
+		/// Type name of the definition num_id, read from the database, for a caller that holds
+		/// only the code; null when no such definition is stored.
+		/// </summary>
+		public static string SGetAnchorTypeName(int num_id)
+		{
+			DataAnchorDefinition AnchorDefinitionData = null;
+
+			AnchorDefinitionData = new DataAnchorDefinition();
+			AnchorDefinitionData.SetId(num_id);
+			Instance().AnchorsDBC.GetAnchor(AnchorDefinitionData);
+
+			return AnchorDefinitionData.GetTypeName();
+		}
+
 		public string GetCurrentUserNameLogin()
 		{
 			string LoginPrompt = null;
