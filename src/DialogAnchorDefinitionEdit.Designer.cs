@@ -166,6 +166,7 @@ namespace MShapeGUI
 			this.pictureBoxPreviewImage.Paint += new System.Windows.Forms.PaintEventHandler(this.pictureBoxPreviewImage_Paint);
 			this.pictureBoxPreviewImage.MouseLeave += new System.EventHandler(this.pictureBox_MouseLeave);
 			this.pictureBoxPreviewImage.MouseMove += new System.Windows.Forms.MouseEventHandler(this.pictureBox_MouseMove);
+			this.pictureBoxPreviewImage.Resize += new System.EventHandler(this.DialogAnchorDefinitionEdit_Resize);
 			// 
 			// radioButtonMale
 			// 

@@ -390,6 +390,7 @@ namespace MShapeGUI
 			this.pictureBoxPreviewImageType.TabIndex = 0;
 			this.pictureBoxPreviewImageType.TabStop = false;
 			this.pictureBoxPreviewImageType.Paint += new System.Windows.Forms.PaintEventHandler(this.pictureBoxPreviewImageType_Paint);
+			this.pictureBoxPreviewImageType.Resize += new System.EventHandler(this.DialogAnchorsDefinition_Resize);
 			// 
 			// labelMale
 			// 
