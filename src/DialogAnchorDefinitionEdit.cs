@@ -599,6 +599,7 @@ namespace MShapeGUI
 			}
 			//Stop all tracking
 			EndTracking();
+			buttonApply.Enabled = anchorsEditC.isModified();
 		}
 
 		//Action on mouse move on image
@@ -1167,6 +1168,7 @@ namespace MShapeGUI
 
 			//Update Enable data
 			buttonOk.Enabled = (this.textBoxTypeName.Text != null && this.textBoxTypeName.Text != "") ? true:false;
+			buttonApply.Enabled = anchorsEditC.isModified();
 		}
 
 		//Action on description text box
@@ -1201,6 +1203,7 @@ namespace MShapeGUI
 				}
 				bNotInheritDescription = true;
 			}
+			buttonApply.Enabled = anchorsEditC.isModified();
 		}
 
 

@@ -183,6 +183,7 @@ namespace MShapeGUI.Tests
 			string startName = null;
 			string startDescription = null;
 			bool emptyNameRefused = false;
+			bool applyEnabled = false;
 			string treeText = null;
 			int step = 0;
 
@@ -214,9 +215,12 @@ namespace MShapeGUI.Tests
 				}
 				else if (form is DialogAnchorDefinitionEdit && step == 3)
 				{
+					// Apply stores at once; Cancel then closes without undoing it.
 					Find<TextBox>(form, "textBoxTypeName").Text = "Menu edited " + unique;
+					applyEnabled = Find<Button>(form, "buttonApply").Enabled;
+					Click(form, "buttonApply");
 					step++;
-					Click(form, "buttonOk");
+					Click(form, "buttonCancel");
 				}
 				else if (form is DialogAnchorsDefinition && step == 4)
 				{
@@ -229,6 +233,7 @@ namespace MShapeGUI.Tests
 			Assert.Equal("parent text", startDescription);
 			Assert.True(emptyNameRefused);
 			Assert.Equal("Menu child " + unique, treeText);
+			Assert.True(applyEnabled);
 			ArrayList children = DialogControllerAnchorsMain.Instance().GetChildAnchors(parent.GetId());
 			Assert.Equal(3, children.Count);
 			Assert.Equal("Menu edited " + unique, children[1]);
