@@ -367,6 +367,8 @@ namespace MShapeGUI
 				// stay in place even when this fails.
 				if(AnchorsDBC.AddAnchor(CurrentAnchorDefinitionData, this.DBController.GetCurrentIdUser()) == true)
 				{
+					// Stored, as EditAnchorDefinition marks it, so the dialog no longer reports it modified.
+					CurrentAnchorDefinitionData.SetbModified(false);
 					done = true;
 				}
 			}

@@ -48,6 +48,7 @@ namespace MShapeGUI.Tests
 				edit.SetFemaleImagePointsInformations(female);
 			Assert.True(edit.SetAnchorDefinitionToDB(false));
 			Assert.True(edit.GetCurrentAnchorDefinitionId() > 1);
+			Assert.False(edit.isModified());
 			return edit.GetCurrentAnchorDefinitionData();
 		}
 

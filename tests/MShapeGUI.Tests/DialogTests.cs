@@ -265,27 +265,41 @@ namespace MShapeGUI.Tests
 			Assert.Equal(logged.GetId().ToString(), row[7]);
 		}
 
+		/// <summary>
+		/// Waits until the wait dialog runs its own message loop: its progress bar moves.
+		/// </summary>
+		static bool Running(Form dialog, string progressBar)
+		{
+			for (int i = 0; i < 100; i++)
+			{
+				if (dialog != null && dialog.IsHandleCreated && Find<ProgressBar>(dialog, progressBar).Value > 2)
+					return true;
+				System.Threading.Thread.Sleep(50);
+			}
+			return false;
+		}
+
 		[Fact]
 		public void WaitDialogsShowAndGo()
 		{
 			DialogControllerAnchorsMain main = DialogControllerAnchorsMain.Instance();
 
 			main.Start_LocalAction();
-			for (int i = 0; i < 100 && (DialogLocalActionWait.waitdialog == null || !DialogLocalActionWait.waitdialog.Visible); i++)
+			for (int i = 0; i < 100 && DialogLocalActionWait.waitdialog == null; i++)
 				System.Threading.Thread.Sleep(50);
-			Assert.True(DialogLocalActionWait.waitdialog.Visible);
+			Assert.True(Running(DialogLocalActionWait.waitdialog, "progressBar1"));
 			main.Stop_LocalAction();
 			Assert.Null(DialogLocalActionWait.waitdialog);
 
 			System.Threading.Thread waiting = new System.Threading.Thread(DialogDBTransactionWait.CreateDialogDBTransactionWait);
 			waiting.Start();
-			for (int i = 0; i < 100 && (DialogDBTransactionWait.dbdialogwait == null || !DialogDBTransactionWait.dbdialogwait.Visible); i++)
+			for (int i = 0; i < 100 && DialogDBTransactionWait.dbdialogwait == null; i++)
 				System.Threading.Thread.Sleep(50);
 			DialogDBTransactionWait shown = DialogDBTransactionWait.dbdialogwait;
-			Assert.True(shown.Visible);
-			// As Stop_LocalAction does: the dialog is disposed, then its thread is ended.
-			DialogDBTransactionWait.DisposeDialogDBTransactionWait();
-			waiting.Abort();
+			Assert.True(Running(shown, "progressBarInfinite"));
+			// Disposed on its own thread, whose ShowDialog then returns.
+			shown.Invoke((MethodInvoker)DialogDBTransactionWait.DisposeDialogDBTransactionWait);
+			Assert.True(waiting.Join(5000));
 			Assert.Null(DialogDBTransactionWait.dbdialogwait);
 			Assert.True(shown.IsDisposed);
 		}
