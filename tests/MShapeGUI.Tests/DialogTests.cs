@@ -242,19 +242,27 @@ namespace MShapeGUI.Tests
 		}
 
 		[Fact]
-		public void HistoryListsTheAnchorsActionLog()
+		public void HistoryListsTheAnchorsActionLogAndSortsItsColumns()
 		{
 			DataAnchorDefinition logged = DatabaseTests.Add("History " + unique, 1);
+			DBControllerAnchorsDefinition.Instance().Log_DbTransaction(logged.GetId(), "second " + unique, DBControllerAnchorsDefinition.DBActionsAnchorsDefinition.UPDATE_ANCHOR);
 			DialogAnchorHistory history = new DialogAnchorHistory();
+			MethodInfo columnClick = typeof(DialogAnchorHistory).GetMethod("listViewHistoryNode_ColumnClick", BindingFlags.NonPublic | BindingFlags.Instance);
 			string[] row = null;
+			string[] descending = null;
 
 			history.SetCurrentAnchorDefinition(logged.GetId());
 			Answer.Dialogs(delegate(Form form)
 			{
-				ListViewItem item = Find<ListView>(form, "listViewHistoryNode").Items[0];
-				row = new string[item.SubItems.Count];
+				ListView list = Find<ListView>(form, "listViewHistoryNode");
+				row = new string[list.Items[0].SubItems.Count];
 				for (int i = 0; i < row.Length; i++)
-					row[i] = item.SubItems[i].Text;
+					row[i] = list.Items[0].SubItems[i].Text;
+				// Each click turns the order: the image column (all IDS_NONE) ascending, then the
+				// id column descending.
+				columnClick.Invoke(form, new object[] { list, new ColumnClickEventArgs(5) });
+				columnClick.Invoke(form, new object[] { list, new ColumnClickEventArgs(0) });
+				descending = new string[] { list.Items[0].SubItems[2].Text, list.Items[1].SubItems[2].Text };
 				form.Close();
 			}, delegate() { history.ShowDialog(); });
 
@@ -263,6 +271,8 @@ namespace MShapeGUI.Tests
 			Assert.Equal("Insert anchor", row[4]);
 			Assert.Equal("None", row[5]);
 			Assert.Equal(logged.GetId().ToString(), row[7]);
+			Assert.Equal("second " + unique, descending[0]);
+			Assert.Equal(row[2], descending[1]);
 		}
 
 		/// <summary>
