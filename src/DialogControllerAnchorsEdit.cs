@@ -502,14 +502,15 @@ namespace MShapeGUI
 			}
 		}
 		/// <summary>
-		/// Unlike SetTypeName, the definition's modified flag is not set here, so whether the
-		/// change gets saved depends on SetDecription itself.
+		/// Like SetTypeName, the definition's modified flag is set here, so that Apply saves the
+		/// change; the point setters below do the same.
 		/// </summary>
 		public void SetDecription(string Description)
 		{
 			if (GetCurrentAnchorDefinitionData() != null)
 			{
 				GetCurrentAnchorDefinitionData().SetDecription(Description);
+				GetCurrentAnchorDefinitionData().SetbModified(true);
 			}
 		}
 
@@ -518,6 +519,7 @@ namespace MShapeGUI
 			if (GetCurrentAnchorDefinitionData() != null)
 			{
 				GetCurrentAnchorDefinitionData().SetMaleImagePointsInformations(malePoint);
+				GetCurrentAnchorDefinitionData().SetbModified(true);
 			}
 			return ;
 		}
@@ -527,6 +529,7 @@ namespace MShapeGUI
 			if (GetCurrentAnchorDefinitionData() != null)
 			{
 				GetCurrentAnchorDefinitionData().SetFemaleImagePointsInformations(femalePoint);
+				GetCurrentAnchorDefinitionData().SetbModified(true);
 			}
 			return ;
 		}

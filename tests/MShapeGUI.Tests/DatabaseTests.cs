@@ -80,6 +80,27 @@ namespace MShapeGUI.Tests
 		}
 
 		[Fact]
+		public unsafe void EditedDescriptionAndPointOfAStoredDefinitionAreStored()
+		{
+			DataAnchorDefinition added = Add("Edited " + unique, 1, "first text", new Size(40, 30), new Point(5, 6), new Point(30, 20));
+
+			// As the edit dialog does it: the stored definition, its description typed over, its
+			// male point placed again, then Apply.
+			DialogControllerAnchorsEdit edit = new DialogControllerAnchorsEdit();
+			edit.SetCurrentAnchorDefinitionEdit(main.GetAnchorDefinition(added.GetId(), false));
+			edit.SetDecription("second text");
+			edit.SetMaleImagePointsInformations(new Point(12, 14));
+			int id1 = 0;
+			int id2 = 0;
+			edit.IfUpdateCurrentAnchor(&id1, &id2);
+			Assert.True(edit.SetAnchorDefinitionToDB(true));
+
+			DataAnchorDefinition read = new DBControllerAnchors().GetAllAnchorInformations(added.GetId());
+			Assert.Equal("second text", read.GetDescriptionData().GetString());
+			Assert.Equal(new Point(12, 14), read.GetImagePointMaleData().GetPoint());
+		}
+
+		[Fact]
 		public void ChildInheritsTheMissingPartsFromItsNearestAncestors()
 		{
 			DataAnchorDefinition parent = Add("Parent " + unique, 1, "parent text", new Size(20, 10), new Point(2, 3), new Point(8, 9));
