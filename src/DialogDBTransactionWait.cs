@@ -131,6 +131,9 @@ namespace MShapeGUI
 		
       public static void DisposeDialogDBTransactionWait() {
          if (dbdialogwait != null) { 
+            // Closed on its own thread, whose ShowDialog then returns, before it is disposed
+            if (dbdialogwait.InvokeRequired)
+               dbdialogwait.Invoke(new MethodInvoker(dbdialogwait.Close));
             dbdialogwait.Dispose(true);
             dbdialogwait = null;
          }

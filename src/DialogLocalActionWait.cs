@@ -125,6 +125,11 @@ namespace MShapeGUI
 		{
 			if(DialogLocalActionWait.waitdialog != null)
 			{
+				// Closed on its own thread, whose ShowDialog then returns, before it is disposed
+				if(DialogLocalActionWait.waitdialog.InvokeRequired)
+				{
+					DialogLocalActionWait.waitdialog.Invoke(new MethodInvoker(DialogLocalActionWait.waitdialog.Close));
+				}
 				DialogLocalActionWait.waitdialog.Dispose(true);
 				DialogLocalActionWait.waitdialog = null;			
 			}

@@ -293,13 +293,18 @@ namespace MShapeGUI.Tests
 		public void WaitDialogsShowAndGo()
 		{
 			DialogControllerAnchorsMain main = DialogControllerAnchorsMain.Instance();
+			int closed = 0;
 
+			// The four public calls are made from this thread, as a host makes them.
 			main.Start_LocalAction();
 			for (int i = 0; i < 100 && DialogLocalActionWait.waitdialog == null; i++)
 				System.Threading.Thread.Sleep(50);
-			Assert.True(Running(DialogLocalActionWait.waitdialog, "progressBar1"));
+			DialogLocalActionWait local = DialogLocalActionWait.waitdialog;
+			Assert.True(Running(local, "progressBar1"));
+			local.FormClosed += delegate(object sender, FormClosedEventArgs e) { closed++; };
 			main.Stop_LocalAction();
 			Assert.Null(DialogLocalActionWait.waitdialog);
+			Assert.Equal(1, closed);
 
 			System.Threading.Thread waiting = new System.Threading.Thread(DialogDBTransactionWait.CreateDialogDBTransactionWait);
 			waiting.Start();
@@ -307,9 +312,11 @@ namespace MShapeGUI.Tests
 				System.Threading.Thread.Sleep(50);
 			DialogDBTransactionWait shown = DialogDBTransactionWait.dbdialogwait;
 			Assert.True(Running(shown, "progressBarInfinite"));
-			// Disposed on its own thread, whose ShowDialog then returns.
-			shown.Invoke((MethodInvoker)DialogDBTransactionWait.DisposeDialogDBTransactionWait);
+			shown.FormClosed += delegate(object sender, FormClosedEventArgs e) { closed++; };
+			DialogDBTransactionWait.DisposeDialogDBTransactionWait();
+			// Closed on its own thread, whose ShowDialog then returns.
 			Assert.True(waiting.Join(5000));
+			Assert.Equal(2, closed);
 			Assert.Null(DialogDBTransactionWait.dbdialogwait);
 			Assert.True(shown.IsDisposed);
 		}
