@@ -503,13 +503,20 @@ namespace MShapeGUI
 		}
 		public void Stop_LocalAction()
 		{
-			// The dialog is asked to close before the thread is aborted. m_bInLocalActionShow is
-			// never reset, so the null thread field alone lets Start_LocalAction run again.
+			// The dialog is asked to close, and its thread is let leave ShowDialog by itself, so
+			// that the window goes; a thread that does not show it yet (still in its sleep), or
+			// that does not end in time, is aborted. m_bInLocalActionShow is never reset, so the
+			// null thread field alone lets Start_LocalAction run again.
 			if (m_bInLocalActionShow == true && this.LocalWaitDialogThread != null)
 			{
+				bool bShown = DialogLocalActionWait.waitdialog != null;
+				
 				DialogLocalActionWait.DisposeDialogLocalAction();
 				
-				LocalWaitDialogThread.Abort();
+				if (bShown == false || LocalWaitDialogThread.Join(5000) == false)
+				{
+					LocalWaitDialogThread.Abort();
+				}
 				
 				LocalWaitDialogThread = null;
 			}

@@ -302,9 +302,12 @@ namespace MShapeGUI.Tests
 			DialogLocalActionWait local = DialogLocalActionWait.waitdialog;
 			Assert.True(Running(local, "progressBar1"));
 			local.FormClosed += delegate(object sender, FormClosedEventArgs e) { closed++; };
+			System.Threading.Thread localThread = (System.Threading.Thread)typeof(DialogControllerAnchorsMain).GetField("LocalWaitDialogThread", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main);
 			main.Stop_LocalAction();
 			Assert.Null(DialogLocalActionWait.waitdialog);
 			Assert.Equal(1, closed);
+			// The shown dialog's thread left ShowDialog by itself, so it was not aborted
+			Assert.Equal(System.Threading.ThreadState.Stopped, localThread.ThreadState);
 
 			System.Threading.Thread waiting = new System.Threading.Thread(DialogDBTransactionWait.CreateDialogDBTransactionWait);
 			waiting.Start();
