@@ -114,23 +114,32 @@ namespace MShapeGUI
 			memStream = new IO.MemoryStream();
 			CryptoStream cryptStream=null;
 			cryptStream = new CryptoStream(memStream, CryptoTransform, CryptoStreamMode.Write);
-			// transform the bytes as requested
-			cryptStream.Write(input, 0, input.Length);
-			if (input.Length > 0)
+			try
 			{
-				cryptStream.FlushFinalBlock(); 
+				// transform the bytes as requested
+				cryptStream.Write(input, 0, input.Length);
+				if (input.Length > 0)
+				{
+					cryptStream.FlushFinalBlock(); 
+				}
+				// Read the memory stream and convert it back into byte array
+				memStream.Position = 0;
+				byte[] result = memStream.ToArray();
+				// close and release the streams
+				memStream.Close();
+				if (input.Length > 0)
+				{
+					cryptStream.Close();
+				}
+				// hand back the transformed buffer
+				return result;
 			}
-			// Read the memory stream and convert it back into byte array
-			memStream.Position = 0;
-			byte[] result = memStream.ToArray();
-			// close and release the streams
-			memStream.Close();
-			if (input.Length > 0)
+			finally
 			{
-				cryptStream.Close();
+				// released also when the data does not decrypt, or is empty
+				memStream.Close();
+				CryptoTransform.Dispose();
 			}
-			// hand back the transformed buffer
-			return result;
 		}
 	}
 }

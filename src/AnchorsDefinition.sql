@@ -603,7 +603,7 @@ END;
 $$;
 
 -- Deprecates the anchor and its whole subtree (status = @Deprecated, which the caller sets to
--- the anchor's id, i.e. nonzero). Unknown anchor: nothing changes.
+-- 1, i.e. nonzero). Unknown anchor: nothing changes.
 CREATE OR REPLACE FUNCTION AT_UpdateAnchorDeprecated(IdAnchor integer, Deprecated integer,
                                                      IdUser integer DEFAULT NULL)
 RETURNS void LANGUAGE plpgsql AS $$

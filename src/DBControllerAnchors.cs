@@ -75,8 +75,8 @@ namespace MShapeGUI
 					numid_list.Add(nametype);
 					numid_list.Add(hasDescription);
 				}
+				DataReader.Close();
 			}
-			DataReader.Close();
 			DBController.Stop_AnchorsDefinitionDBResume();
 			return(numid_list);
 		}
@@ -195,8 +195,8 @@ namespace MShapeGUI
 					numid_list.Add(nametype);
 					numid_list.Add(hasDescription);
 				}
+				DataReader.Close();
 			}
-			DataReader.Close();
 			DBController.Stop_AnchorsDefinitionDBResume();
 			return(numid_list);
 		}
@@ -367,7 +367,7 @@ namespace MShapeGUI
 					if(DataReader.IsDBNull(1) == false)
 					{
 						ADefData.SetDescriptionData(new DataAnchorDescription());
-						ADefData.GetDescriptionData().SetId(ADefData.GetId());
+						ADefData.GetDescriptionData().SetId(num_id);
 						ADefData.GetDescriptionData().SetString(DataReader.GetString(1));
 					}
 					if(DataReader.IsDBNull(2) == false)
@@ -429,8 +429,8 @@ namespace MShapeGUI
 						ADefData.SetIdAnchor(DataReader.GetInt32(5));
 					}
 				}
+				DataReader.Close();
 			}
-			DataReader.Close();
 			DBController.Stop_AnchorsDefinitionDBResume();
 			return(ADefData);
 		}
@@ -507,8 +507,8 @@ namespace MShapeGUI
 					i++;
 					//DeprecatedStatus
 				}
+				DataReader.Close();
 			}
-			DataReader.Close();
 			DBController.Stop_AnchorsDefinitionDBResume();
 		}
 
@@ -585,8 +585,8 @@ namespace MShapeGUI
 						ADefData.SetDeprecatedStatus(DataReader.GetInt32(i));
 					}
 				}
+				DataReader.Close();
 			}
-			DataReader.Close();
 			DBController.Stop_AnchorsDefinitionDBResume();
 		}
 			
@@ -759,7 +759,7 @@ namespace MShapeGUI
 				DataCommand.CommandText = "dbo.AT_UpdateAnchorDeprecated";
 				DataCommand.CommandType = System.Data.CommandType.StoredProcedure;
 				DataCommand.Parameters.Add("@IdAnchor", System.Data.SqlDbType.Int, 4).Value = num_id;
-				DataCommand.Parameters.Add("@Deprecated", System.Data.SqlDbType.Int, 4).Value = num_id;
+				DataCommand.Parameters.Add("@Deprecated", System.Data.SqlDbType.Int, 4).Value = 1;
 				DataCommand.Parameters.Add("@IdUser", System.Data.SqlDbType.Int, 4).Value = iduser;
 				DataCommand.Connection = DBController.GetAnchorsDefinitionConnection();
 				DBException = false;
@@ -978,6 +978,12 @@ namespace MShapeGUI
 							}
 						}
 					}
+					DataReader.Close();
+					DBController.CommitDBConnectionTransaction();
+				}
+				else
+				{
+					DBController.RollbackDBConnectionTransaction();
 				}
 				DBController.Stop_AnchorsDefinitionDBResume();
 			}
@@ -1030,8 +1036,8 @@ namespace MShapeGUI
 							rows_affected += 1;
 						}
 					}
+					DataReader.Close();
 				}
-				DataReader.Close();
 				DBController.Stop_AnchorsDefinitionDBResume();
 			}
 			return(rows_affected);
@@ -1082,8 +1088,8 @@ namespace MShapeGUI
 							rows_affected += 1;
 						}
 					}
+					DataReader.Close();
 				}
-				DataReader.Close();
 				DBController.Stop_AnchorsDefinitionDBResume();
 			}
 			return(rows_affected);
@@ -1134,8 +1140,8 @@ namespace MShapeGUI
 							rows_affected += 1;
 						}
 					}
+					DataReader.Close();
 				}
-				DataReader.Close();
 				DBController.Stop_AnchorsDefinitionDBResume();
 			}
 			return(rows_affected);
@@ -1191,8 +1197,8 @@ namespace MShapeGUI
 							rows_affected += 1;
 						}
 					}
+					DataReader.Close();
 				}
-				DataReader.Close();
 				DBController.Stop_AnchorsDefinitionDBResume();
 			}
 			return(rows_affected);

@@ -238,8 +238,20 @@ namespace MShapeGUI
 					        // Write the remaining buffer
 					        bw.Write(bOutByte,0,(int)retval);
 					        bw.Flush();
-					       // Build the image from the byte[]
-					       ADefDataImage.SetImage(Image.FromStream(outStream));              
+					       // Build the image from the byte[], read from its start; the copy keeps no
+					       // hold on the stream closed below. Raw data that is no picture leaves the
+					       // image unset.
+					       outStream.Position = 0;
+					       try
+					       {
+					          using (Image streamimage = Image.FromStream(outStream))
+					          {
+					             ADefDataImage.SetImage(new Bitmap(streamimage));
+					          }
+					       }
+					       catch(ArgumentException)
+					       {
+					       }
 					       bw.Close();
 					       outStream.Close();
 					    }
@@ -307,12 +319,13 @@ namespace MShapeGUI
             return false;            
        }
        
-       public void UpdateImageRawData(DataAnchorImage ADefDataImage)
+       public bool UpdateImageRawData(DataAnchorImage ADefDataImage)
        {
             SqlCommand command=null;
             
             bool iserror;
             
+            iserror = true;
             if(ADefDataImage != null)
             {
                 DBController.Start_AnchorsDefinitionDBResume();
@@ -338,6 +351,7 @@ namespace MShapeGUI
                 
                 DBController.Stop_AnchorsDefinitionDBResume();
             }       
+            return((iserror)?false:true);
        }
    }
 }

@@ -386,8 +386,7 @@ namespace MShapeGUI
 			{
 				if(ImagesDBC.AddImageInfo(CurrentAnchorImageData) == true)
 				{
-					done = true;
-					ImagesDBC.UpdateImageRawData(CurrentAnchorImageData);
+					done = ImagesDBC.UpdateImageRawData(CurrentAnchorImageData);
 					CurrentAnchorImageData.SetbModified(false);
 				}
 			}

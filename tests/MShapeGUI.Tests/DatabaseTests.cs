@@ -77,6 +77,21 @@ namespace MShapeGUI.Tests
 			DataAnchorDefinition shown = main.GetAnchorDefinition(added.GetId(), false);
 			Assert.Equal(new Size(40, 30), shown.GetImage().Size);
 			Assert.Equal(added.GetImagePointMaleData().GetId(), shown.GetImagePointMaleData().GetId());
+
+			// Raw data that is no picture leaves the image unset and the connection closed.
+			DBControllerAnchorsDefinition controller = DBControllerAnchorsDefinition.Instance();
+			controller.Start_AnchorsDefinitionDBResume();
+			SqlCommand command = new SqlCommand("dbo.[AT_UpdateImageRawData]", controller.GetAnchorsDefinitionConnection());
+			command.CommandType = System.Data.CommandType.StoredProcedure;
+			command.Parameters.Add("@IdImage", System.Data.SqlDbType.Int, 4).Value = added.GetImageData().GetId();
+			command.Parameters.Add("@RawData", System.Data.SqlDbType.VarBinary, int.MaxValue).Value = new byte[] { 1, 2, 3 };
+			command.ExecuteNonQuery();
+			controller.Stop_AnchorsDefinitionDBResume();
+			DataAnchorImage broken = new DataAnchorImage();
+			broken.SetId(added.GetImageData().GetId());
+			new DBControllerImages().GetImageRawData(broken);
+			Assert.Null(broken.GetImage());
+			Assert.Equal(System.Data.ConnectionState.Closed, controller.GetAnchorsDefinitionConnection().State);
 		}
 
 		[Fact]
@@ -162,7 +177,7 @@ namespace MShapeGUI.Tests
 			DataAnchorDefinition bottom = Add("Bottom " + unique, middle.GetId());
 
 			Assert.True(main.DeprecateAnchorDefinition(top.GetId()));
-			Assert.NotEqual(0, main.GetAnchorDefinition(bottom.GetId(), false).GetDeprecatedStatus());
+			Assert.Equal(1, main.GetAnchorDefinition(bottom.GetId(), false).GetDeprecatedStatus());
 			Assert.NotEqual(0, (int)main.GetChildAnchors(1)[main.GetChildAnchors(1).IndexOf(top.GetId()) + 2]);
 
 			Assert.True(main.ApproveAnchorDefinition(middle.GetId()));
