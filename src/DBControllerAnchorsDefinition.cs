@@ -469,10 +469,14 @@ namespace MShapeGUI {
         public void Log_DbTransaction(int IdAnchor, string description, DBActionsAnchorsDefinition CodeAction) {
 
             Start_AnchorsDefinitionDBResume();
-            // The enum is stored as its integer code, so changing the numbers in
-            // DBActionsAnchorsDefinition changes the meaning of rows already logged.
-            ActionsLogDBC.Log_DbTransaction(IdAnchor, description, (int)CodeAction, UsersDBC.GetCurrentIdUser());
-            Stop_AnchorsDefinitionDBResume();
+            try {
+                // The enum is stored as its integer code, so changing the numbers in
+                // DBActionsAnchorsDefinition changes the meaning of rows already logged.
+                ActionsLogDBC.Log_DbTransaction(IdAnchor, description, (int)CodeAction, UsersDBC.GetCurrentIdUser());
+            }
+            finally {
+                Stop_AnchorsDefinitionDBResume();
+            }
 
         }
 
