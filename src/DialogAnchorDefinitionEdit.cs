@@ -717,7 +717,16 @@ namespace MShapeGUI
 						cfilename = openFileDialog.FileName;
 						// image_size is set before the points are cleared and SetImage runs, so
 						// later scaling uses the new image dimensions.
-						newimage = Image.FromFile(cfilename, true);
+						try
+						{
+							newimage = Image.FromFile(cfilename, true);
+						}
+						catch(OutOfMemoryException)
+						{
+							// Not an image (picked through "All files"): left as a cancelled pick.
+							UpdateDisplay();
+							return;
+						}
 						image_size = newimage.Size;
 
 						//Remove old points informations
@@ -808,12 +817,14 @@ namespace MShapeGUI
 
 					brush = new SolidBrush(colordrawline);
 					g.FillPolygon(brush, arrowpoints, FillMode.Winding);
+					brush.Dispose();
 				}
 			}
 			else
 			{
 				pen = new Pen(colordrawline, 3f);
 				g.DrawEllipse(pen, picture_point.X - 2, picture_point.Y - 5, 4, 4);
+				pen.Dispose();
 			}
 		}
 
@@ -837,6 +848,7 @@ namespace MShapeGUI
 				colordrawline = pictureBoxMalePoint.BackColor;
 				pen = new Pen(colordrawline, 2f);
 				e.Graphics.DrawLine(pen, start_point_Male, endpoint);
+				pen.Dispose();
 				DrawArrow(e.Graphics, ref start_point_Male, ref endpoint, ref colordrawline);
 			}
 			if(bimageset == true && (bradioButtonFemale == true || bFemaleDefined == true))
@@ -845,6 +857,7 @@ namespace MShapeGUI
 				colordrawline = pictureBoxFemalePoint.BackColor;
 				pen = new Pen(colordrawline, 2f);
 				e.Graphics.DrawLine(pen, start_point_Female, endpoint);
+				pen.Dispose();
 				DrawArrow(e.Graphics, ref start_point_Female, ref endpoint, ref colordrawline);
 			}
 		}
@@ -1369,7 +1382,7 @@ namespace MShapeGUI
 				buttonCancel_Click(sender,e);
 				return;
 			}
-			Dispose(true);
+			Close();
 		}
 
 		//Action on Button Apply
@@ -1403,7 +1416,7 @@ namespace MShapeGUI
 		//Action Button Cancel
 		private void buttonCancel_Click(object sender, System.EventArgs e)
 		{
-			Dispose(true);
+			Close();
 		}
 
 		//Action on Load

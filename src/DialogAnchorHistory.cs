@@ -126,17 +126,21 @@ namespace MShapeGUI
 			bool par_isx_exception = (string.Compare((x as System.Windows.Forms.ListViewItem).SubItems[this.col].Text, (string)intexception) == 0);
 			bool par_isy_exception = (string.Compare((y as System.Windows.Forms.ListViewItem).SubItems[this.col].Text, (string)intexception) == 0);
 			
-			// Two exception cells compare equal, while a mixed pair returns -1 in both argument
-			// orders, so the ordering is not symmetric.
+			// Two exception cells compare equal, while in a mixed pair the exception cell comes
+			// before the number when ascending and after it otherwise.
 			if ((par_isx_exception == true) || (par_isy_exception == true))
 			{
 				if (par_isx_exception == par_isy_exception)
 				{
 					return 0;
 				}
-				else
+				else if (par_isx_exception == (this.sortOrder == System.Windows.Forms.SortOrder.Ascending))
 				{
 					return -1;
+				}
+				else
+				{
+					return 1;
 				}
 			}
 			int par_xIntValue;

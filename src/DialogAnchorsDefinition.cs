@@ -620,7 +620,7 @@ namespace MShapeGUI
 			{
 				if (num_id != num_id_new)
 				{
-					localNode = GetTreeNodeByDataToRoot(localNode, num_id_new);
+					localNode = GetTreeNodeByDataFromRoot(num_id, true);
 					if (localNode != null)
 					{
 						treeView.SelectedNode = localNode;
@@ -671,7 +671,7 @@ namespace MShapeGUI
 				// Recovery of source of node
 				sourceNode = (TreeNode)(e.Data.GetData(typeof(TreeNode)));
 
-				bool bloc_containsNodeEachOther = targetNode == null || sourceNode.Equals(targetNode) || ContainsNodeRecursive(sourceNode, targetNode) || ContainsNodeEachOther(sourceNode, targetNode);
+				bool bloc_containsNodeEachOther = targetNode == null || sourceNode == null || sourceNode.Equals(targetNode) || ContainsNodeRecursive(sourceNode, targetNode) || ContainsNodeEachOther(sourceNode, targetNode);
 				
 				if(!bloc_containsNodeEachOther)
 				{
@@ -1072,6 +1072,7 @@ namespace MShapeGUI
 					dialog.SetCurrentAnchorDefinition(num_id);
 					dialog.ShowDialog();
 				}
+				dialog.Dispose();
 			}
 		}
 		#endregion
@@ -1100,6 +1101,7 @@ namespace MShapeGUI
 					localstring = anchorsDC.GetResourceText("IDS_ERROR_EDIT_DELETE");
 					System.Windows.Forms.MessageBox.Show(localstring,																	
 					anchorsDC.GetResourceText("IDS_ERROR_MESSAGEBOX"));
+					dialog.Dispose();
 					return;
 				}
 				dataanchor = anchorsDC.GetAnchorDefinition((int)num_tag, true);
@@ -1108,6 +1110,7 @@ namespace MShapeGUI
 					localstring = anchorsDC.GetResourceText("IDS_ERROR_EDIT_DEPRECATED");
 					System.Windows.Forms.MessageBox.Show(localstring,																	
 						anchorsDC.GetResourceText("IDS_ERROR_MESSAGEBOX"));
+					dialog.Dispose();
 					return;
 				}
 			}
@@ -1157,6 +1160,7 @@ namespace MShapeGUI
 				}
 				UpdatePreview(localNode);
 			}
+			dialog.Dispose();
 		}
 
 		private void pictureBoxInheritImage_Click(object sender, System.EventArgs e)
@@ -1251,6 +1255,7 @@ namespace MShapeGUI
 					points[2] = tabpoint;
 					aSolidBrush = new System.Drawing.SolidBrush(colordrawline);
 					g.FillPolygon(aSolidBrush, points, System.Drawing.Drawing2D.FillMode.Winding);
+					aSolidBrush.Dispose();
 				}
 
 			}//enf if lenght > 0
@@ -1258,6 +1263,7 @@ namespace MShapeGUI
 			{
 				myPen = new System.Drawing.Pen(colordrawline, 3);
 				g.DrawEllipse(myPen, picture_point.X - 2, picture_point.Y - 5, 4, 4);
+				myPen.Dispose();
 			}
 		}
 
@@ -1485,6 +1491,7 @@ namespace MShapeGUI
 				colordrawline = inheritColorArray[DrawLineColorMale];
 				myPen = new System.Drawing.Pen(colordrawline, 2);
 				e.Graphics.DrawLine(myPen, start_point_Male, picture_Male_point);
+				myPen.Dispose();
 				DrawArrow(e.Graphics, ref start_point_Male, ref picture_Male_point, ref colordrawline);
 			}
 			if(boktakePaintlineFemale)
@@ -1492,6 +1499,7 @@ namespace MShapeGUI
 				colordrawline = inheritColorArray[DrawLineColorFemale];
 				myPen = new System.Drawing.Pen(colordrawline, 2);
 				e.Graphics.DrawLine(myPen, start_point_Female, picture_Female_point);
+				myPen.Dispose();
 				DrawArrow(e.Graphics, ref start_point_Female, ref picture_Female_point, ref colordrawline);
 			}
 		}
@@ -1637,12 +1645,12 @@ namespace MShapeGUI
 		#region events handling for dialog OK and cancel buttons
 		private void buttonOk_Click(object sender, System.EventArgs e)
 		{
-			this.Dispose(true);
+			this.Close();
 		}
 		
 		private void buttonCancel_Click(object sender, System.EventArgs e)
 		{
-			this.Dispose(true);
+			this.Close();
 		}
 		#endregion
 

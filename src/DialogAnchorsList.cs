@@ -190,6 +190,7 @@ namespace MShapeGUI
 						tListAnchorType.Add(dlg.GetItemIdSelected());    
 					}
 				}
+				dlg.Dispose();
 			}
 		}
 
@@ -233,6 +234,7 @@ namespace MShapeGUI
 					tListAnchorType[nSelIndex] = dlg.GetItemIdSelected();
 					listBoxAnchorsType.Items[nSelIndex] = msg;
 				}
+				dlg.Dispose();
 			}
 		}
 

@@ -300,9 +300,10 @@ namespace MShapeGUI
 
 		public string GetCurrentUserInfos()
 		{
-			System.Security.Principal.WindowsIdentity user = System.Security.Principal.WindowsIdentity.GetCurrent();
-
-			return (user.Name);
+			using (System.Security.Principal.WindowsIdentity user = System.Security.Principal.WindowsIdentity.GetCurrent())
+			{
+				return (user.Name);
+			}
 		}
 
 		public ArrayList GetFullInfoActionlogByAnchor(int num_id)

@@ -162,6 +162,7 @@ namespace MShapeGUI
          myLogWindows= new EventLog();
          myLogWindows.Source = "My Application";
          myLogWindows.WriteEntry(stringerror);
+         myLogWindows.Dispose();
          MessageBox.Show(stringerror); 
          return true;
 	   }

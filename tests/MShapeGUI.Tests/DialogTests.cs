@@ -275,6 +275,119 @@ namespace MShapeGUI.Tests
 			Assert.Equal(row[2], descending[1]);
 		}
 
+		[Fact]
+		public void HistorySortsTheNoneMarkerApartFromTheNumbersBothWays()
+		{
+			DataAnchorDefinition logged = DatabaseTests.Add("History image " + unique, 1, null, new Size(60, 40), Point.Empty, Point.Empty);
+			DBControllerAnchorsDefinition.Instance().Log_DbTransaction(logged.GetId(), "no image " + unique, DBControllerAnchorsDefinition.DBActionsAnchorsDefinition.UPDATE_ANCHOR);
+			DialogAnchorHistory history = new DialogAnchorHistory();
+			MethodInfo columnClick = typeof(DialogAnchorHistory).GetMethod("listViewHistoryNode_ColumnClick", BindingFlags.NonPublic | BindingFlags.Instance);
+			string[] ascending = null;
+			string[] descending = null;
+
+			history.SetCurrentAnchorDefinition(logged.GetId());
+			Answer.Dialogs(delegate(Form form)
+			{
+				// The image column: the insert row holds the image's id, the logged row IDS_NONE.
+				ListView list = Find<ListView>(form, "listViewHistoryNode");
+				columnClick.Invoke(form, new object[] { list, new ColumnClickEventArgs(5) });
+				ascending = new string[] { list.Items[0].SubItems[5].Text, list.Items[1].SubItems[5].Text };
+				columnClick.Invoke(form, new object[] { list, new ColumnClickEventArgs(5) });
+				descending = new string[] { list.Items[0].SubItems[5].Text, list.Items[1].SubItems[5].Text };
+				form.Close();
+			}, delegate() { history.ShowDialog(); });
+
+			Assert.Equal("None", ascending[0]);
+			Assert.NotEqual("None", ascending[1]);
+			Assert.Equal(new string[] { ascending[1], "None" }, descending);
+		}
+
+		[Fact]
+		public void ADefinitionRemovedMeanwhileIsNotEdited()
+		{
+			DataAnchorDefinition removed = DatabaseTests.Add("Removed " + unique, 1);
+			DialogAnchorsDefinition browser = new DialogAnchorsDefinition();
+			string shown = null;
+			int step = 0;
+
+			browser.SetItemIdSelected(removed.GetId());
+			Answer.Dialogs(delegate(Form form)
+			{
+				if (form is DialogAnchorsDefinition && step == 0)
+				{
+					// Another user deletes it while it is shown.
+					DialogControllerAnchorsMain.Instance().DeleteAnchorDefinition(removed.GetId());
+					step++;
+					ClickMenu(form, "menuItemEdit");
+				}
+				else if (step == 1)
+				{
+					shown = form.Text;
+					step++;
+					form.Close();
+				}
+				else if (form is DialogAnchorsDefinition && step == 2)
+				{
+					step++;
+					Click(form, "buttonCancel");
+				}
+			}, delegate() { browser.ShowDialog(); });
+
+			Assert.Equal(3, step);
+			// The error message, not the edit dialog.
+			Assert.Equal("Error", shown);
+		}
+
+		[Fact]
+		public void AFileThatIsNoImageLeavesTheEditDialogAsItWas()
+		{
+			DataAnchorDefinition edited = DatabaseTests.Add("No image " + unique, 1);
+			DialogAnchorsDefinition browser = new DialogAnchorsDefinition();
+			string text = System.IO.Path.GetTempFileName();
+			string imageName = null;
+			int step = 0;
+
+			System.IO.File.WriteAllText(text, "no image");
+			browser.SetItemIdSelected(edited.GetId());
+			Answer.Dialogs(delegate(Form form)
+			{
+				if (form is DialogAnchorsDefinition && step == 0)
+				{
+					step++;
+					ClickMenu(form, "menuItemEdit");
+				}
+				else if (form is DialogAnchorDefinitionEdit && step == 1)
+				{
+					imageName = Find<TextBox>(form, "textBoxImageName").Text;
+					step++;
+					Click(form, "buttonSetImage");
+					Assert.Equal(imageName, Find<TextBox>(form, "textBoxImageName").Text);
+					step++;
+					Click(form, "buttonCancel");
+				}
+				else if (step == 2)
+				{
+					// The picker: "All files", the text file's name, Open.
+					foreach (Control control in form.Controls)
+					{
+						if (control.GetType() == typeof(ComboBox) && ((ComboBox)control).DropDownStyle == ComboBoxStyle.DropDownList)
+							((ComboBox)control).SelectedIndex = 1;
+						else if (control.GetType() == typeof(ComboBox))
+							control.Text = text;
+					}
+					((Button)form.AcceptButton).PerformClick();
+				}
+				else if (form is DialogAnchorsDefinition && step == 3)
+				{
+					step++;
+					Click(form, "buttonCancel");
+				}
+			}, delegate() { browser.ShowDialog(); });
+			System.IO.File.Delete(text);
+
+			Assert.Equal(4, step);
+		}
+
 		/// <summary>
 		/// Waits until the wait dialog runs its own message loop: its progress bar moves.
 		/// </summary>
