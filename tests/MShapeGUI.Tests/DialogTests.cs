@@ -343,11 +343,16 @@ namespace MShapeGUI.Tests
 		{
 			DataAnchorDefinition edited = DatabaseTests.Add("No image " + unique, 1);
 			DialogAnchorsDefinition browser = new DialogAnchorsDefinition();
-			string text = System.IO.Path.GetTempFileName();
+			string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "no-image-" + unique);
+			string text = System.IO.Path.Combine(folder, "notes.txt");
 			string imageName = null;
 			int step = 0;
 
+			System.IO.Directory.CreateDirectory(folder);
 			System.IO.File.WriteAllText(text, "no image");
+			// Mono's picker opens in the folder it showed last: this one, with no picture in it, as the
+			// picker's thumbnail thread and a closing picker can wait on each other.
+			typeof(Form).Assembly.GetType("System.Windows.Forms.MWFConfig").GetMethod("SetValue").Invoke(null, new object[] { "FileDialog", "LastFolder", folder });
 			browser.SetItemIdSelected(edited.GetId());
 			Answer.Dialogs(delegate(Form form)
 			{
@@ -383,7 +388,7 @@ namespace MShapeGUI.Tests
 					Click(form, "buttonCancel");
 				}
 			}, delegate() { browser.ShowDialog(); });
-			System.IO.File.Delete(text);
+			System.IO.Directory.Delete(folder, true);
 
 			Assert.Equal(4, step);
 		}
