@@ -41,7 +41,7 @@ namespace MShapeGUI
 			cartable[1] = (char)1;
 			for(i=2; i<iv_size; i++)
 			{
-				cartable[i] = (char)(((int)(cartable[i-1])) + ((int)(cartable[i-2])));
+				cartable[i] = (char)(cartable[i-1] + cartable[i-2]);
 			}
 			
 			ASCIIEncoding ascii = new ASCIIEncoding();

@@ -81,7 +81,7 @@ namespace MShapeGUI
         {
             // This only suppresses finalization. No fields are cleared, and the object stays
             // usable afterwards.
-            GC.SuppressFinalize((object)this);
+            GC.SuppressFinalize(this);
         }
     }
 }

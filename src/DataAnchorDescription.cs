@@ -15,7 +15,7 @@ namespace MShapeGUI
             bool flag = false;
             try
             {
-                this.m_String = (string)null;
+                this.m_String = null;
                 flag = true;
             }
             finally
@@ -75,7 +75,7 @@ namespace MShapeGUI
 
         public void ReleaseDescription()
         {
-            GC.SuppressFinalize((object)this);
+            GC.SuppressFinalize(this);
         }
     }
 }

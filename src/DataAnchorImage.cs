@@ -25,9 +25,9 @@ namespace MShapeGUI
             bool flag = false;
             try
             {
-                this.m_Image = (Image)null;
-                this.m_Name = (string)null;
-                this.m_Extension = (string)null;
+                this.m_Image = null;
+                this.m_Name = null;
+                this.m_Extension = null;
                 flag = true;
             }
             finally
@@ -140,7 +140,7 @@ namespace MShapeGUI
 
         public void ReleaseImage()
         {
-            GC.SuppressFinalize((object)this);
+            GC.SuppressFinalize(this);
         }
     }
 }

@@ -114,7 +114,7 @@ namespace MShapeGUI
 
         public void ReleaseImagePoints()
         {
-            GC.SuppressFinalize((object)this);
+            GC.SuppressFinalize(this);
         }
     }
 }

@@ -29,9 +29,9 @@ namespace MShapeGUI
             bool flag = false;
             try
             {
-                this.m_ActionsLog_Description = (string)null;
-                this.m_CodeActionsLog_Description = (string)null;
-                this.m_UserName = (string)null;
+                this.m_ActionsLog_Description = null;
+                this.m_CodeActionsLog_Description = null;
+                this.m_UserName = null;
                 this.m_IdUser = 0;
                 this.m_IdPoint = 0;
                 this.m_IdImage = 0;
@@ -177,7 +177,7 @@ namespace MShapeGUI
 
         public void ReleaseLog()
         {
-            GC.SuppressFinalize((object)this);
+            GC.SuppressFinalize(this);
         }
     }
 }

@@ -772,7 +772,7 @@ namespace MShapeGUI
 			Point basepoint;
 			Point vector = picture_point - new Size(start_point);
 
-			dlength = Math.Sqrt((double)(vector.X*vector.X + vector.Y*vector.Y));
+			dlength = Math.Sqrt(vector.X*vector.X + vector.Y*vector.Y);
 			farrowlength = 20f;
 			farrowwidth = 8f;
 

@@ -100,7 +100,7 @@ namespace MShapeGUI
 			// Test the data type of the two comparison values and fork to the appropriate comparison method.
 		{            
 			// Sorter is built per column click, so the mode is fixed for its lifetime.
-			if((bool)bisint == true)
+			if(bisint == true)
 			{
 				return CompareInt(x, y);
 			}
@@ -123,8 +123,8 @@ namespace MShapeGUI
 		}
 		public int CompareInt (object x, object y)
 		{
-			bool par_isx_exception = (string.Compare((x as System.Windows.Forms.ListViewItem).SubItems[this.col].Text, (string)intexception) == 0);
-			bool par_isy_exception = (string.Compare((y as System.Windows.Forms.ListViewItem).SubItems[this.col].Text, (string)intexception) == 0);
+			bool par_isx_exception = (string.Compare((x as System.Windows.Forms.ListViewItem).SubItems[this.col].Text, intexception) == 0);
+			bool par_isy_exception = (string.Compare((y as System.Windows.Forms.ListViewItem).SubItems[this.col].Text, intexception) == 0);
 			
 			// Two exception cells compare equal, while in a mixed pair the exception cell comes
 			// before the number when ascending and after it otherwise.

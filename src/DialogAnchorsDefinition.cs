@@ -303,7 +303,7 @@ namespace MShapeGUI
 				strname = arrayListRoot[k+1].ToString();
 				numdeprecated = Convert.ToInt32(arrayListRoot[k+2].ToString());
 
-				arrayListChildren = anchorsDC.GetChildAnchors((System.Int32)numidata);
+				arrayListChildren = anchorsDC.GetChildAnchors(numidata);
 				for(numi = 0; numi < arrayListChildren.Count; numi+=3)
 				{
 					numidata = Convert.ToInt32(arrayListChildren[numi].ToString());
@@ -363,7 +363,7 @@ namespace MShapeGUI
 
 			ptrLocalRoot = pTreeNodeLocalRoot.Tag.ToString();
 			numidata = Convert.ToInt32(ptrLocalRoot);
-			arrayListChildren = anchorsDC.GetChildAnchors((System.Int32)numidata);
+			arrayListChildren = anchorsDC.GetChildAnchors(numidata);
 
 			arrayListupdate = new ArrayList();
 
@@ -374,7 +374,7 @@ namespace MShapeGUI
 				numidata = Convert.ToInt32(arrayListChildren[numi].ToString());
 				strname = arrayListChildren[numi+1].ToString();
 				numdeprecated = Convert.ToInt32(arrayListChildren[numi+2].ToString());
-				childnode2 = GetTreeNodeByData(pTreeNodeLocalRoot.Nodes, (int)numidata, false);
+				childnode2 = GetTreeNodeByData(pTreeNodeLocalRoot.Nodes, numidata, false);
 				if(childnode2 == null)
 				{
 					childnode = null;
@@ -395,7 +395,7 @@ namespace MShapeGUI
 					{
 						childnode.Tag = numidata;
 						arrayListupdate.Add(childnode);
-						AddChildNode((System.Windows.Forms.TreeNode)pTreeNodeLocalRoot, (System.Windows.Forms.TreeNode)childnode);
+						AddChildNode(pTreeNodeLocalRoot, childnode);
 					}
 				}
 				else
@@ -452,7 +452,7 @@ namespace MShapeGUI
 				if(childnode3 != null)
 				{
 					childnode3.Nodes.Clear();
-					pTreeNodeLocalRoot.Nodes.Remove((System.Windows.Forms.TreeNode)childnode3);
+					pTreeNodeLocalRoot.Nodes.Remove(childnode3);
 				}
 				arrayListToDelete[numii] = null;
 			}
@@ -1104,7 +1104,7 @@ namespace MShapeGUI
 					dialog.Dispose();
 					return;
 				}
-				dataanchor = anchorsDC.GetAnchorDefinition((int)num_tag, true);
+				dataanchor = anchorsDC.GetAnchorDefinition(num_tag, true);
 				if(dataanchor.GetDeprecatedStatus() > 0 && anchorsDC.GetCurrentRightsUser() == 0)
 				{
 					localstring = anchorsDC.GetResourceText("IDS_ERROR_EDIT_DEPRECATED");
@@ -1138,7 +1138,7 @@ namespace MShapeGUI
 						localNode = new System.Windows.Forms.TreeNode(localstring);
 						localNode.Tag = numi;
 						selectedtNode = treeView.SelectedNode;
-						AddChildNode((System.Windows.Forms.TreeNode)selectedtNode, (System.Windows.Forms.TreeNode)localNode);
+						AddChildNode(selectedtNode, localNode);
 						treeView.SelectedNode = localNode;
 						localNode.EnsureVisible();
 						break;
@@ -1226,8 +1226,8 @@ namespace MShapeGUI
 
 			if(lenght > 0)
 			{
-				x = ((double)direction.X)/lenght;
-				y = ((double)direction.Y)/lenght;
+				x = direction.X/lenght;
+				y = direction.Y/lenght;
 				pointend = new Point(picture_point.X-(int)(x*arrowWidth), picture_point.Y-(int)(y*arrowWidth));					
 				if(x == 0F)
 				{
@@ -1365,10 +1365,10 @@ namespace MShapeGUI
 			diff = (P4.Y-P3.Y)*(P2.X-P1.X) - (P4.X-P3.X) * (P2.Y - P1.Y);
 			if(diff != 0)
 			{
-				ua = (float)((P4.X-P3.X)*(P1.Y-P3.Y) - (P4.Y-P3.Y)*(P1.X-P3.X));
-				ub = (float)((P2.X-P1.X)*(P1.Y-P3.Y) - (P2.Y-P1.Y)*(P1.X-P3.X));
-				t = ((float)ua)/((float)diff);
-				s = ((float)ub)/((float)diff);
+				ua = (P4.X-P3.X)*(P1.Y-P3.Y) - (P4.Y-P3.Y)*(P1.X-P3.X);
+				ub = (P2.X-P1.X)*(P1.Y-P3.Y) - (P2.Y-P1.Y)*(P1.X-P3.X);
+				t = ua/diff;
+				s = ub/diff;
 				if(t >= 0 && s  >= 0 && t <= 1 && s <= 1)
 					retbool = true;
 				else
@@ -1529,16 +1529,16 @@ namespace MShapeGUI
 				{
 					if(anchorsDC.GetImageMalePoint(ref	point2))
 					{
-						picture_Male_point.X = (int)((point2.X * retsize.Width)/size.Width);
-						picture_Male_point.Y = (int)((point2.Y * retsize.Height)/size.Height);
+						picture_Male_point.X = (point2.X * retsize.Width)/size.Width;
+						picture_Male_point.Y = (point2.Y * retsize.Height)/size.Height;
 						boktakePaintlineMale = true;
 					}
 					else
 						boktakePaintlineMale = false;
 					if(anchorsDC.GetImageFemalePoint(ref point))
 					{
-						picture_Female_point.X = (int)((point.X * retsize.Width)/size.Width);
-						picture_Female_point.Y = (int)((point.Y * retsize.Height)/size.Height);
+						picture_Female_point.X = (point.X * retsize.Width)/size.Width;
+						picture_Female_point.Y = (point.Y * retsize.Height)/size.Height;
 						boktakePaintlineFemale = true;
 					}
 					else
