@@ -87,19 +87,15 @@ namespace MShapeGUI
 		/// </summary>
 		public virtual bool PreFilterMessage(ref Message m)
 		{
-			bool retour = true;
 			bool bresult = false;
 
 			if(m.Msg == WM_KEYDOWN)
 			{
 				if(m.WParam == new IntPtr((int)Keys.Escape))
 				{
-					IntPtr phandlecontrol;
-
-					phandlecontrol = m.HWnd;
 					// Control.FromHandle can return null for a window outside this application;
 					// Contains then gives false, so those keys are ignored.
-					if(m.HWnd==this.Handle || this.Contains(Control.FromHandle(phandlecontrol))==retour)
+					if(m.HWnd==this.Handle || this.Contains(Control.FromHandle(m.HWnd))==true)
 					{
 						if( this.bradioButtonMale==true ) 
 						{

@@ -96,13 +96,6 @@ namespace MShapeGUI
 		//Constructor
 		public DialogAnchorsDefinition()
 		{
-			System.Drawing.Color color;
-			System.Drawing.Color color1;
-			System.Drawing.Color color2;
-			System.Drawing.Color color3;
-			System.Drawing.Color color4;
-			System.Drawing.Color color5;
-			System.Drawing.Color color6;
 			int numi;
 
 			anchorsDC = new DialogControllerAnchorsDefinition();
@@ -129,22 +122,14 @@ namespace MShapeGUI
 				inheritNodeArray.Add(null);
 
 			inheritColorArray = new Color[(int)_num_color.num_color_start_inherit + (int)_num_color.num_color_start_inherit];
-			color = System.Drawing.SystemColors.Control;
-			inheritColorArray[(int)_num_color.num_color_no_inherit] = color;
-			color1 = System.Drawing.SystemColors.ControlLightLight;
-			inheritColorArray[(int)_num_color.num_color_no_inherit_tree] = color1;
-			color2 = System.Drawing.Color.Blue;
-			inheritColorArray[(int)_num_color.num_color_drawline] = color2;
-			color3 = System.Drawing.SystemColors.Control;
-			inheritColorArray[(int)_num_color.num_color_drawpicturebox] = color3;
-			color4 = System.Drawing.Color.Cyan;
-			inheritColorArray[(int)_num_color.num_color_start_inherit] = color4;
-			color5 = System.Drawing.Color.Ivory;
-			inheritColorArray[(int)_num_color.num_color_start_inherit+1] = color5;
-			color6 = System.Drawing.Color.Azure;
-			inheritColorArray[(int)_num_color.num_color_start_inherit+2] = color6;
-			color = System.Drawing.Color.Beige;
-			inheritColorArray[(int)_num_color.num_color_start_inherit+3] = color;
+			inheritColorArray[(int)_num_color.num_color_no_inherit] = System.Drawing.SystemColors.Control;
+			inheritColorArray[(int)_num_color.num_color_no_inherit_tree] = System.Drawing.SystemColors.ControlLightLight;
+			inheritColorArray[(int)_num_color.num_color_drawline] = System.Drawing.Color.Blue;
+			inheritColorArray[(int)_num_color.num_color_drawpicturebox] = System.Drawing.SystemColors.Control;
+			inheritColorArray[(int)_num_color.num_color_start_inherit] = System.Drawing.Color.Cyan;
+			inheritColorArray[(int)_num_color.num_color_start_inherit+1] = System.Drawing.Color.Ivory;
+			inheritColorArray[(int)_num_color.num_color_start_inherit+2] = System.Drawing.Color.Azure;
+			inheritColorArray[(int)_num_color.num_color_start_inherit+3] = System.Drawing.Color.Beige;
 
 			DrawLineColorMale =					(int)_num_color.num_color_drawline;
 			DrawLineColorFemale =				(int)_num_color.num_color_drawline;
@@ -233,17 +218,15 @@ namespace MShapeGUI
 				TreeNodeLocal = treeView.SelectedNode;
 				if(TreeNodeLocal != null)
 				{
-					System.Drawing.Rectangle retA = treeView.SelectedNode.Bounds;
-					System.Drawing.Rectangle ret = treeView.SelectedNode.Bounds;
-					Point p = new Point(ret.Left, retA.Bottom);
+					System.Drawing.Rectangle bounds = treeView.SelectedNode.Bounds;
+					Point p = new Point(bounds.Left, bounds.Bottom);
 
 					contextMenuExpert.Show( treeView, p );
 				}
 				else
 				{
-					System.Drawing.Rectangle retA = treeView.Bounds;
-					System.Drawing.Rectangle ret = treeView.Bounds;
-					Point p = new Point(ret.Left, retA.Top);
+					System.Drawing.Rectangle bounds = treeView.Bounds;
+					Point p = new Point(bounds.Left, bounds.Top);
 
 					contextMenuRoot.Show( treeView, p );
 				}
@@ -1214,7 +1197,6 @@ namespace MShapeGUI
 			
 			myPen = null;
 			System.Drawing.Point	direction = picture_point - new Size(start_point);
-			System.Drawing.PointF	tabpoint;
 			System.Drawing.Point	aBrush;
 			System.Drawing.Point	tabBrush;
 			System.Drawing.Point	pointend;
@@ -1247,12 +1229,9 @@ namespace MShapeGUI
 					tabBrush = new Point(pointend.X + (int)DiffX, pointend.Y + (int)DiffY);
 					aBrush = new Point(pointend.X - (int)DiffX, pointend.Y - (int)DiffY);
 					points = new PointF[3];
-					tabpoint = (System.Drawing.PointF)tabBrush;
-					points[0] = tabpoint;
-					tabpoint = (System.Drawing.PointF)aBrush;
-					points[1] = tabpoint;
-					tabpoint = (System.Drawing.PointF)picture_point;
-					points[2] = tabpoint;
+					points[0] = tabBrush;
+					points[1] = aBrush;
+					points[2] = picture_point;
 					aSolidBrush = new System.Drawing.SolidBrush(colordrawline);
 					g.FillPolygon(aSolidBrush, points, System.Drawing.Drawing2D.FillMode.Winding);
 					aSolidBrush.Dispose();
@@ -1323,28 +1302,20 @@ namespace MShapeGUI
 				System.Drawing.Point		P2 = new Point(0,0);
 				System.Drawing.Point		P3 = new Point(0,0);
 				System.Drawing.Point		P4 = new Point(0,0);
-				System.Drawing.Point		pointtemp;
-
-				System.Drawing.Point	pointend;
-				System.Drawing.Size		retsize = pictureBoxPreviewImageType.Size;
 
 				if(bMaleOnLeft)
 				{
 					P1 = picture_Male_point;
-					pointend = new Point(pictureBoxMalePoint.Width/2+(pictureBoxMalePoint.Left-pictureBoxPreviewImageType.Left)-2, pictureBoxPreviewImageType.Height-5);
-					P2 = pointend;
+					P2 = new Point(pictureBoxMalePoint.Width/2+(pictureBoxMalePoint.Left-pictureBoxPreviewImageType.Left)-2, pictureBoxPreviewImageType.Height-5);
 					P3 = picture_Female_point;
-					pointtemp = new Point(pictureBoxFemalePoint.Width/2+(pictureBoxFemalePoint.Left-pictureBoxPreviewImageType.Left)-2, pictureBoxPreviewImageType.Height-5);
-					P4 = pointtemp;
+					P4 = new Point(pictureBoxFemalePoint.Width/2+(pictureBoxFemalePoint.Left-pictureBoxPreviewImageType.Left)-2, pictureBoxPreviewImageType.Height-5);
 				}
 				else
 				{
 					P1 = picture_Female_point;
-					pointend = new Point(pictureBoxFemalePoint.Width/2+(pictureBoxFemalePoint.Left-pictureBoxPreviewImageType.Left)-2, pictureBoxPreviewImageType.Height-5);
-					P2 = pointend;
+					P2 = new Point(pictureBoxFemalePoint.Width/2+(pictureBoxFemalePoint.Left-pictureBoxPreviewImageType.Left)-2, pictureBoxPreviewImageType.Height-5);
 					P3 = picture_Male_point;
-					pointtemp = new Point(pictureBoxMalePoint.Width/2+(pictureBoxMalePoint.Left-pictureBoxPreviewImageType.Left)-2, pictureBoxPreviewImageType.Height-5);
-					P4 = pointtemp;
+					P4 = new Point(pictureBoxMalePoint.Width/2+(pictureBoxMalePoint.Left-pictureBoxPreviewImageType.Left)-2, pictureBoxPreviewImageType.Height-5);
 				}
 				if(Intersect(P2, P1, P4, P3))
 				{
@@ -1623,8 +1594,7 @@ namespace MShapeGUI
 
 			if(id_color >= 0)
 			{
-				System.Drawing.Color localColorF = inheritColorArray[id_color];
-				System.Drawing.Color colorInheritDefined = localColorF;
+				System.Drawing.Color colorInheritDefined = inheritColorArray[id_color];
 				if(id_color >0)
 				{
 					nodeInherit = null;
@@ -1705,7 +1675,6 @@ namespace MShapeGUI
 			bool bret_value = false;
 			IntPtr hwndthis;
 			IntPtr hwndnew;
-			IntPtr	v;
 			IntPtr	esc;
 			IntPtr	enter;
 
@@ -1739,8 +1708,7 @@ namespace MShapeGUI
 						hwndnew = m.HWnd;
 						if(this.Contains(Control.FromHandle(hwndnew)) == true)
 						{
-							v = m.HWnd;
-							if(textBoxSearch.Handle == v)
+							if(textBoxSearch.Handle == hwndnew)
 							{
 								buttonSearch_Click(null, null);
 								bret_value = true;

@@ -354,30 +354,22 @@ namespace MShapeGUI
 
 		public Image GetImage()
 		{
-			Image Result = null;
-
-			Result = null;
-
 			if (GetCurrentAnchorDefinitionData() != null &&
 				GetCurrentAnchorDefinitionData().GetImageData() != null)
 			{
 				return GetCurrentAnchorDefinitionData().GetImageData().GetImage();
 			}
-			return (Result);			
+			return null;
 		}
 
 		public Image GetInheritImage()
 		{
-			Image Result = null;
-
-			Result = null;
-
 			if (GetCurrentAnchorDefinitionData() != null &&
 				GetCurrentAnchorDefinitionData().GetInheritImageData() != null)
 			{
 				return GetCurrentAnchorDefinitionData().GetInheritImageData().GetImage();
 			}
-			return (Result);			
+			return null;
 		}
 
 
