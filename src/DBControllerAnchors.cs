@@ -901,9 +901,9 @@ namespace MShapeGUI
 			bool DBException;
 			SqlCommand DataCommand = null;
 			SqlDataReader DataReader = null;
-			int rows_affected = 0;
+			int result_code = 0;
 			SqlException errex = null;
-			rows_affected = 0;
+			result_code = 0;
 			if(ADefData != null)
 			{
 				DBController.Start_AnchorsDefinitionDBResume();
@@ -956,17 +956,17 @@ namespace MShapeGUI
 						if(DataReader.IsDBNull(0) == false)
 						{
 							*id1 = DataReader.GetInt32(0);
-							rows_affected = 1;
+							result_code = 1;
 						}
 						else if (DataReader.IsDBNull(1) == false)
 						{
 							*id1 = DataReader.GetInt32(1);
-							rows_affected = 2;
+							result_code = 2;
 						}
 						else if (DataReader.IsDBNull(2) == false)
 						{
 							*id1 = DataReader.GetInt32(2);
-							rows_affected = 3;
+							result_code = 3;
 							if (DataReader.IsDBNull(3) == false)
 							{
 								*id2 = DataReader.GetInt32(3);
@@ -974,7 +974,7 @@ namespace MShapeGUI
 							else if (DataReader.IsDBNull(4) == false)
 							{
 								*id2 = DataReader.GetInt32(4);
-								rows_affected = 4;
+								result_code = 4;
 							}
 						}
 					}
@@ -987,7 +987,7 @@ namespace MShapeGUI
 				}
 				DBController.Stop_AnchorsDefinitionDBResume();
 			}
-			return(rows_affected);
+			return(result_code);
 		}
 		
 		/// <summary>

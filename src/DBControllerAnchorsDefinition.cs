@@ -503,11 +503,11 @@ namespace MShapeGUI {
         }
 
         public ArrayList GetFullInfoActionlogByAnchor(int num_id) {
-            ArrayList as1 = null;
+            ArrayList actionlog_list = null;
             Start_AnchorsDefinitionDBResume();
-            as1 = ActionsLogDBC.GetFullInfoActionlogByAnchor(num_id);
+            actionlog_list = ActionsLogDBC.GetFullInfoActionlogByAnchor(num_id);
             Stop_AnchorsDefinitionDBResume();
-            return as1;
+            return actionlog_list;
         }
 
         #region Variables

@@ -12,30 +12,30 @@ namespace MShapeGUI
 
         public DataAnchorDescription()
         {
-            bool flag = false;
+            bool constructed = false;
             try
             {
                 this.m_String = null;
-                flag = true;
+                constructed = true;
             }
             finally
             {
-                if (!flag)
+                if (!constructed)
                     this.Release();
             }
         }
 
         public DataAnchorDescription(DataAnchorDescription dataFrom)
         {
-            bool flag = false;
+            bool constructed = false;
             try
             {
                 this.Clone(dataFrom);
-                flag = true;
+                constructed = true;
             }
             finally
             {
-                if (!flag)
+                if (!constructed)
                     this.Release();
             }
         }

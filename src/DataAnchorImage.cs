@@ -22,32 +22,32 @@ namespace MShapeGUI
 
         public DataAnchorImage()
         {
-            bool flag = false;
+            bool constructed = false;
             try
             {
                 this.m_Image = null;
                 this.m_Name = null;
                 this.m_Extension = null;
-                flag = true;
+                constructed = true;
             }
             finally
             {
-                if (!flag)
+                if (!constructed)
                     this.Release();
             }
         }
 
         public DataAnchorImage(DataAnchorImage dataFrom)
         {
-            bool flag = false;
+            bool constructed = false;
             try
             {
                 this.Clone(dataFrom);
-                flag = true;
+                constructed = true;
             }
             finally
             {
-                if (!flag)
+                if (!constructed)
                     this.Release();
             }
         }

@@ -18,33 +18,33 @@ namespace MShapeGUI
 
         public DataAnchorImagePoints()
         {
-            bool flag = false;
+            bool constructed = false;
             try
             {
                 // m_Point is left at its default (0,0), so a new record is incomplete until
                 // SetPoint is called.
                 this.m_bDeprecated = false;
                 this.m_IdImage = 0;
-                flag = true;
+                constructed = true;
             }
             finally
             {
-                if (!flag)
+                if (!constructed)
                     this.Release();
             }
         }
 
         public DataAnchorImagePoints(DataAnchorImagePoints dataFrom)
         {
-            bool flag = false;
+            bool constructed = false;
             try
             {
                 this.Clone(dataFrom);
-                flag = true;
+                constructed = true;
             }
             finally
             {
-                if (!flag)
+                if (!constructed)
                     this.Release();
             }
         }

@@ -24,9 +24,9 @@ namespace MShapeGUI
 
         public DataAnchorLog()
         {
-            // The flag stays false only if an exception escapes the try block, and then Release
+            // constructed stays false only if an exception escapes the try block, and then Release
             // runs before the exception propagates.
-            bool flag = false;
+            bool constructed = false;
             try
             {
                 this.m_ActionsLog_Description = null;
@@ -35,28 +35,28 @@ namespace MShapeGUI
                 this.m_IdUser = 0;
                 this.m_IdPoint = 0;
                 this.m_IdImage = 0;
-                flag = true;
+                constructed = true;
             }
             finally
             {
-                if (!flag)
+                if (!constructed)
                     this.Release();
             }
         }
 
         public DataAnchorLog(DataAnchorLog dataFrom)
         {
-            bool flag = false;
+            bool constructed = false;
             try
             {
                 // This binds to Clone(DataAnchorLog), so the log fields are copied as well as the
                 // base ids.
                 this.Clone(dataFrom);
-                flag = true;
+                constructed = true;
             }
             finally
             {
-                if (!flag)
+                if (!constructed)
                     this.Release();
             }
         }
@@ -71,7 +71,7 @@ namespace MShapeGUI
             return this.m_CodeActionsLog_Description;
         }
 
-        public string GetUserNameA()
+        public string GetUserName()
         {
             return this.m_UserName;
         }

@@ -261,7 +261,7 @@ namespace MShapeGUI
 				{
 					par_Log = (DataAnchorLog)par_ArrayListActionLog[i];
 					par_Item = new ListViewItem(par_Log.GetId().ToString());
-					par_Item.SubItems.Add(par_Log.GetUserNameA());
+					par_Item.SubItems.Add(par_Log.GetUserName());
 					par_Item.SubItems.Add(par_Log.GetActionsLog_Description());
 					par_Item.SubItems.Add(par_Log.GetDate().ToString("yyyy-MM-dd HH:mm:ss"));
 					par_Item.SubItems.Add(par_Log.GetCodeActionsLog_Description());

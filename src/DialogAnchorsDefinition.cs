@@ -907,7 +907,7 @@ namespace MShapeGUI
 		{
 			System.Windows.Forms.TreeNode localNode = null;
 			System.Int32	num_id;
-			System.Boolean	oksupress;
+			System.Boolean	okapprove;
 
 			localNode = treeView.SelectedNode;
 			if(localNode != null)
@@ -915,16 +915,16 @@ namespace MShapeGUI
 				num_id = Convert.ToInt32(localNode.Tag.ToString());
 				if (isExistingAnchor(num_id))
 				{
-					oksupress = false;
+					okapprove = false;
 					if (localNode.Nodes.Count > 0)
-						oksupress = System.Windows.Forms.MessageBox.Show(anchorsDC.GetResourceText("IDS_WARNING_APPROVE_RECURSIVE"),
+						okapprove = System.Windows.Forms.MessageBox.Show(anchorsDC.GetResourceText("IDS_WARNING_APPROVE_RECURSIVE"),
 							 anchorsDC.GetResourceText("IDS_WARNING_MESSAGEBOX"),
 							 System.Windows.Forms.MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.Yes ? true : false;
 					else
-						oksupress = System.Windows.Forms.MessageBox.Show(anchorsDC.GetResourceText("IDS_WARNING_APPROVE"),
+						okapprove = System.Windows.Forms.MessageBox.Show(anchorsDC.GetResourceText("IDS_WARNING_APPROVE"),
 							 anchorsDC.GetResourceText("IDS_WARNING_MESSAGEBOX"),
 							 System.Windows.Forms.MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.Yes ? true : false;
-					if (oksupress)
+					if (okapprove)
 					{
 						anchorsDC.ApproveAnchorDefinition(num_id);
 						localNode.Checked = false;
@@ -943,7 +943,7 @@ namespace MShapeGUI
 		{
 			System.Windows.Forms.TreeNode localNode = null;
 			System.Int32	num_id;
-			System.Boolean	oksupress;
+			System.Boolean	okdeprecate;
 
 			localNode = treeView.SelectedNode;
 			if(localNode != null)
@@ -951,16 +951,16 @@ namespace MShapeGUI
 				num_id = Convert.ToInt32(localNode.Tag.ToString());
 				if (isExistingAnchor(num_id))
 				{
-					oksupress = false;
+					okdeprecate = false;
 					if (localNode.Nodes.Count > 0)
-						oksupress = System.Windows.Forms.MessageBox.Show(anchorsDC.GetResourceText("IDS_WARNING_DEPRECATE_RECURSIVE"),
+						okdeprecate = System.Windows.Forms.MessageBox.Show(anchorsDC.GetResourceText("IDS_WARNING_DEPRECATE_RECURSIVE"),
 							 anchorsDC.GetResourceText("IDS_WARNING_MESSAGEBOX"),
 							 System.Windows.Forms.MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.Yes ? true : false;
 					else
-						oksupress = System.Windows.Forms.MessageBox.Show(anchorsDC.GetResourceText("IDS_WARNING_DEPRECATE"),
+						okdeprecate = System.Windows.Forms.MessageBox.Show(anchorsDC.GetResourceText("IDS_WARNING_DEPRECATE"),
 							 anchorsDC.GetResourceText("IDS_WARNING_MESSAGEBOX"),
 							 System.Windows.Forms.MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.Yes ? true : false;
-					if (oksupress)
+					if (okdeprecate)
 					{
 						anchorsDC.DeprecateAnchorDefinition(num_id);
 						localNode.Checked = true;
@@ -1190,27 +1190,27 @@ namespace MShapeGUI
 			double	lenght;
 
 			//Female or Male Point
-			float	arrowLength;
 			float	arrowWidth;
+			float	arrowLength;
 			System.Drawing.Pen	myPen;
 			System.Drawing.SolidBrush	aSolidBrush = null;
 			
 			myPen = null;
 			System.Drawing.Point	direction = picture_point - new Size(start_point);
-			System.Drawing.Point	aBrush;
-			System.Drawing.Point	tabBrush;
+			System.Drawing.Point	arrowright;
+			System.Drawing.Point	arrowleft;
 			System.Drawing.Point	pointend;
 
 			lenght = Math.Sqrt(direction.X * direction.X + direction.Y * direction.Y);
 
-			arrowWidth = 20;
-			arrowLength = 8;
+			arrowLength = 20;
+			arrowWidth = 8;
 
 			if(lenght > 0)
 			{
 				x = direction.X/lenght;
 				y = direction.Y/lenght;
-				pointend = new Point(picture_point.X-(int)(x*arrowWidth), picture_point.Y-(int)(y*arrowWidth));					
+				pointend = new Point(picture_point.X-(int)(x*arrowLength), picture_point.Y-(int)(y*arrowLength));					
 				if(x == 0F)
 				{
 					DiffY = 0F;
@@ -1224,13 +1224,13 @@ namespace MShapeGUI
 				lenght = Math.Sqrt(DiffX*DiffX+DiffY*DiffY);
 				if(lenght > 0)
 				{
-					DiffX = DiffX/lenght*arrowLength;
-					DiffY = DiffY/lenght*arrowLength;
-					tabBrush = new Point(pointend.X + (int)DiffX, pointend.Y + (int)DiffY);
-					aBrush = new Point(pointend.X - (int)DiffX, pointend.Y - (int)DiffY);
+					DiffX = DiffX/lenght*arrowWidth;
+					DiffY = DiffY/lenght*arrowWidth;
+					arrowleft = new Point(pointend.X + (int)DiffX, pointend.Y + (int)DiffY);
+					arrowright = new Point(pointend.X - (int)DiffX, pointend.Y - (int)DiffY);
 					points = new PointF[3];
-					points[0] = tabBrush;
-					points[1] = aBrush;
+					points[0] = arrowleft;
+					points[1] = arrowright;
 					points[2] = picture_point;
 					aSolidBrush = new System.Drawing.SolidBrush(colordrawline);
 					g.FillPolygon(aSolidBrush, points, System.Drawing.Drawing2D.FillMode.Winding);
@@ -1486,11 +1486,11 @@ namespace MShapeGUI
 				System.Drawing.Size		size;
 				System.Drawing.Size		retsize;
 				System.Drawing.Size		imagesize;
-				System.Drawing.Point		point;
-				System.Drawing.Point		point2;
+				System.Drawing.Point		femalepoint;
+				System.Drawing.Point		malepoint;
 
-				point2 = new Point(0, 0);
-				point = new System.Drawing.Point(0,0);
+				malepoint = new Point(0, 0);
+				femalepoint = new System.Drawing.Point(0,0);
 				// local size of image with sizemode StretchImage
 				size = localimage.Size;
 				// size boundaries of image
@@ -1498,18 +1498,18 @@ namespace MShapeGUI
 				retsize = pictureBoxPreviewImageType.Size;
 				if(anchorsDC.GetImageSize(ref imagesize))
 				{
-					if(anchorsDC.GetImageMalePoint(ref	point2))
+					if(anchorsDC.GetImageMalePoint(ref	malepoint))
 					{
-						picture_Male_point.X = (point2.X * retsize.Width)/size.Width;
-						picture_Male_point.Y = (point2.Y * retsize.Height)/size.Height;
+						picture_Male_point.X = (malepoint.X * retsize.Width)/size.Width;
+						picture_Male_point.Y = (malepoint.Y * retsize.Height)/size.Height;
 						boktakePaintlineMale = true;
 					}
 					else
 						boktakePaintlineMale = false;
-					if(anchorsDC.GetImageFemalePoint(ref point))
+					if(anchorsDC.GetImageFemalePoint(ref femalepoint))
 					{
-						picture_Female_point.X = (point.X * retsize.Width)/size.Width;
-						picture_Female_point.Y = (point.Y * retsize.Height)/size.Height;
+						picture_Female_point.X = (femalepoint.X * retsize.Width)/size.Width;
+						picture_Female_point.Y = (femalepoint.Y * retsize.Height)/size.Height;
 						boktakePaintlineFemale = true;
 					}
 					else
@@ -1533,25 +1533,25 @@ namespace MShapeGUI
 			System.Int32	numi;
 			System.Windows.Forms.Label localLabel = null;
 			System.Windows.Forms.TreeNode treeNode = null;
-			Color localColor = new Color();
-			Color localColor2 = new Color();
+			Color colorNoInherit = new Color();
+			Color colorNoInheritTree = new Color();
 
-			localColor = inheritColorArray[(int)_num_color.num_color_no_inherit];
-			localColor2 = inheritColorArray[(int)_num_color.num_color_no_inherit_tree];
+			colorNoInherit = inheritColorArray[(int)_num_color.num_color_no_inherit];
+			colorNoInheritTree = inheritColorArray[(int)_num_color.num_color_no_inherit_tree];
 
 			for(numi = 0; numi < (int)_inheritNode.NodeEnd; numi++)
 			{
 				treeNode = (TreeNode)inheritNodeArray[numi];
 				if(treeNode != null)
 				{
-					treeNode.BackColor = localColor2;
+					treeNode.BackColor = colorNoInheritTree;
 				}
 				inheritNodeArray[numi] = null;
 
 				localLabel = (Label)inheritpictureBoxArray[numi];
 				if(localLabel != null)
 				{
-					localLabel.BackColor = localColor;
+					localLabel.BackColor = colorNoInherit;
 					localLabel.BorderStyle = BorderStyle.None;
 				}
 			}

@@ -220,7 +220,7 @@ namespace MShapeGUI.Tests
 			Assert.Equal(2, log.Count);
 			DataAnchorLog inserted = (DataAnchorLog)log[0];
 			DataAnchorLog noted = (DataAnchorLog)log[1];
-			Assert.Equal(main.GetCurrentUserInfos(), inserted.GetUserNameA(), true);
+			Assert.Equal(main.GetCurrentUserInfos(), inserted.GetUserName(), true);
 			Assert.Equal("Insert anchor", inserted.GetCodeActionsLog_Description());
 			Assert.Equal(logged.GetId(), inserted.GetIdAnchor());
 			Assert.Equal("checked " + unique, noted.GetActionsLog_Description());
