@@ -304,7 +304,7 @@ namespace MShapeGUI
 			if (m.Msg == 0x0100)//WM_KEYDOWN
 			{
 				// WParam 27 is the Escape virtual key.
-				if (m.WParam== (System.IntPtr)27)//escape
+				if (m.WParam== new System.IntPtr((int)Keys.Escape))//escape
 				{
 					// Close only if the message targets this form or one of its controls.
 					if ((m.HWnd == this.Handle) || (this.Contains(Control.FromHandle(m.HWnd)) == true))

@@ -1681,7 +1681,7 @@ namespace MShapeGUI
 			bret_value = false;
 			if(m.Msg == 0x100)//WM_KEYDOWN
 			{
-				esc = new IntPtr(0x1B);
+				esc = new IntPtr((int)Keys.Escape);
 				if(m.WParam == esc)
 				{
 					hwndthis = this.Handle;
@@ -1702,7 +1702,7 @@ namespace MShapeGUI
 				}
 				else
 				{
-					enter = new IntPtr(0x0D);
+					enter = new IntPtr((int)Keys.Return);
 					if(m.WParam == enter)
 					{
 						hwndnew = m.HWnd;
