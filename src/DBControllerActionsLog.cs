@@ -45,7 +45,6 @@ namespace MShapeGUI
          command.Parameters.Add("@IdCodeAction", SqlDbType.Int, 4).Value=CodeAction;	
          command.Connection = sqlConnectionAnchorsDefinition;		
          transactionerror=false;
-         transactionerror=false;
          try
          {   
             command.ExecuteNonQuery();
@@ -83,7 +82,6 @@ namespace MShapeGUI
             command.Parameters.Add("@IdAnchor", SqlDbType.Int, 4).Value=IdAnchor;
                
             command.Connection = sqlConnectionAnchorsDefinition;
-            transactionerror=false;
             transactionerror=false;
             try
             {   

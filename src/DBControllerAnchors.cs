@@ -48,7 +48,6 @@ namespace MShapeGUI
 			hasDescription = 0;
 			nametype = "none";
 			DBException = false;
-			DBException = false;
 			try
 			{
 				DataReader = DataCommand.ExecuteReader();
@@ -106,7 +105,6 @@ namespace MShapeGUI
 			DataCommand.CommandType = System.Data.CommandType.StoredProcedure;
 			DataCommand.Connection = DBController.GetAnchorsDefinitionConnection();
 			nametype = "none";
-			DBException = false;
 			DBException = false;
 			try
 			{
@@ -170,7 +168,6 @@ namespace MShapeGUI
 			numid = -1;
 			nametype = "none";
 			DBException = false;
-			DBException = false;
 			try
 			{
 				DataReader = DataCommand.ExecuteReader();
@@ -231,7 +228,6 @@ namespace MShapeGUI
 			}
 			DataCommand.CommandType = System.Data.CommandType.StoredProcedure;
 			DataCommand.Connection = DBController.GetAnchorsDefinitionConnection();
-			DBException = false;
 			DBException = false;
 			try
 			{
@@ -343,7 +339,6 @@ namespace MShapeGUI
 			DataCommand.Parameters.Add("@IdAnchor", System.Data.SqlDbType.Int, 4).Value = num_id;
 			DataCommand.Connection = DBController.GetAnchorsDefinitionConnection();
 			DBException = false;
-			DBException = false;
 			try
 			{
 				DataReader = DataCommand.ExecuteReader();
@@ -454,7 +449,6 @@ namespace MShapeGUI
 			DataCommand.Parameters.Add("@IdAnchor", System.Data.SqlDbType.Int, 4).Value = IdAnchorParent;
 			DataCommand.Connection = DBController.GetAnchorsDefinitionConnection();
 			DBException = false;
-			DBException = false;
 			try
 			{
 				DataReader = DataCommand.ExecuteReader();
@@ -529,7 +523,6 @@ namespace MShapeGUI
 			DataCommand.CommandType = System.Data.CommandType.StoredProcedure;
 			DataCommand.Parameters.Add("@IdAnchor", System.Data.SqlDbType.Int, 4).Value = ADefData.GetId();
 			DataCommand.Connection = DBController.GetAnchorsDefinitionConnection();
-			DBException = false;
 			DBException = false;
 			try
 			{
@@ -636,7 +629,6 @@ namespace MShapeGUI
 				DataCommand.Parameters.Add("@IdUser", System.Data.SqlDbType.Int, 4).Value = iduser;
 				DataCommand.Connection = DBController.GetAnchorsDefinitionConnection();
 				DBException = false;
-				DBException = false;
 				try
 				{
 					// The new id is taken from the first column of the first row returned by the
@@ -713,7 +705,6 @@ namespace MShapeGUI
 				DataCommand.Parameters.Add("@PreTestDone", System.Data.SqlDbType.Int, 4).Value = pretestdone;
 				DataCommand.Connection = DBController.GetAnchorsDefinitionConnection();
 				DBException = false;
-				DBException = false;
 				try
 				{
 					DataCommand.ExecuteNonQuery();
@@ -763,7 +754,6 @@ namespace MShapeGUI
 				DataCommand.Parameters.Add("@IdUser", System.Data.SqlDbType.Int, 4).Value = iduser;
 				DataCommand.Connection = DBController.GetAnchorsDefinitionConnection();
 				DBException = false;
-				DBException = false;
 				try
 				{
 					rows_affected = DataCommand.ExecuteNonQuery();
@@ -799,7 +789,6 @@ namespace MShapeGUI
 				DataCommand.Parameters.Add("@IdAnchor", System.Data.SqlDbType.Int, 4).Value = num_id;
 				DataCommand.Parameters.Add("@IdUser", System.Data.SqlDbType.Int, 4).Value = iduser;
 				DataCommand.Connection = DBController.GetAnchorsDefinitionConnection();
-				DBException = false;
 				DBException = false;
 				try
 				{
@@ -838,7 +827,6 @@ namespace MShapeGUI
 				DataCommand.Parameters.Add("@IdUser", System.Data.SqlDbType.Int, 4).Value = iduser;
 				DataCommand.Connection = DBController.GetAnchorsDefinitionConnection();
 				DBException = false;
-				DBException = false;
 				try
 				{
 					rows_affected = DataCommand.ExecuteNonQuery();
@@ -874,7 +862,6 @@ namespace MShapeGUI
 				DataCommand.Parameters.Add("@IdAnchor", System.Data.SqlDbType.Int, 4).Value = num_id;
 				DataCommand.Parameters.Add("@IdUser", System.Data.SqlDbType.Int, 4).Value = iduser;
 				DataCommand.Connection = DBController.GetAnchorsDefinitionConnection();
-				DBException = false;
 				DBException = false;
 				try
 				{
@@ -936,7 +923,6 @@ namespace MShapeGUI
 				}
 				DataCommand.Parameters.Add("@IdUser", System.Data.SqlDbType.Int, 4).Value = iduser;
 				DataCommand.Connection = DBController.GetAnchorsDefinitionConnection();
-				DBException = false;
 				DBException = false;
 				try
 				{
@@ -1013,7 +999,6 @@ namespace MShapeGUI
 				DataCommand.Parameters.Add("@IdAnchorParent", System.Data.SqlDbType.Int, 4).Value = num_id_to;
 				DataCommand.Connection = DBController.GetAnchorsDefinitionConnection();
 				DBException = false;
-				DBException = false;
 				try
 				{
 					DataReader = DataCommand.ExecuteReader();
@@ -1065,7 +1050,6 @@ namespace MShapeGUI
 				DataCommand.Parameters.Add("@IdAnchorParent", System.Data.SqlDbType.Int, 4).Value = num_id_to;
 				DataCommand.Connection = DBController.GetAnchorsDefinitionConnection();
 				DBException = false;
-				DBException = false;
 				try
 				{
 					DataReader = DataCommand.ExecuteReader();
@@ -1116,7 +1100,6 @@ namespace MShapeGUI
 				DataCommand.Parameters.Add("@IdAnchor", System.Data.SqlDbType.Int, 4).Value = num_id_from;
 				DataCommand.Parameters.Add("@IdAnchorParent", System.Data.SqlDbType.Int, 4).Value = num_id_to;
 				DataCommand.Connection = DBController.GetAnchorsDefinitionConnection();
-				DBException = false;
 				DBException = false;
 				try
 				{
@@ -1173,7 +1156,6 @@ namespace MShapeGUI
 					DataCommand.Parameters.Add("@IdImage", System.Data.SqlDbType.Int, 4).Value = num_id_Image;
 				}
 				DataCommand.Connection = DBController.GetAnchorsDefinitionConnection();
-				DBException = false;
 				DBException = false;
 				try
 				{

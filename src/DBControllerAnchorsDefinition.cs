@@ -295,7 +295,6 @@ namespace MShapeGUI {
             bool wait;
             SqlException exc = null;
             wait = false;
-            wait = false;
             try {
                 ConnectionState newdbcstate = this.sqlConnectionAnchorsDefinition.State;
                 if (newdbcstate == ConnectionState.Closed) {
@@ -393,7 +392,6 @@ namespace MShapeGUI {
         public bool CloseDBConnection() {
             bool wait;
             SqlException exc = null;
-            wait = false;
             wait = false;
             try {
                 ConnectionState newdbcstate = sqlConnectionAnchorsDefinition.State;

@@ -35,7 +35,6 @@ namespace MShapeGUI
 				DBController.SetToCommandDBConnectionTransaction(command);
 				
 				iserror = false;
-				iserror = false;
 				try
 				{
 					ADefDataImagePoints.SetId(Convert.ToInt32(command.ExecuteScalar().ToString()));
@@ -83,7 +82,6 @@ namespace MShapeGUI
 				command.Parameters.Add("@IdImagePoint",System.Data.SqlDbType.Int,4).Value = ADefDataImagePoints.GetId();
 				command.Connection = DBController.GetAnchorsDefinitionConnection();
 				
-				iserror = false;
 				iserror = false;
 				try
 				{

@@ -124,7 +124,6 @@ namespace MShapeGUI
                 command.Connection = DBController.GetAnchorsDefinitionConnection();
             
 		        iserror = false;
-		        iserror = false;
 		        try
 		        {
 		            dtr = command.ExecuteReader();
@@ -200,7 +199,6 @@ namespace MShapeGUI
 				command.Connection = DBController.GetAnchorsDefinitionConnection();
 
 
-				iserror = false;
 				iserror = false;
 				try
 				{
@@ -290,7 +288,6 @@ namespace MShapeGUI
                 
                 DBController.SetToCommandDBConnectionTransaction(command);
                 iserror = false;
-                iserror = false;
                 try
                 {
                     ADefDataImage.SetId(Convert.ToInt32(command.ExecuteScalar().ToString()));
@@ -338,7 +335,6 @@ namespace MShapeGUI
                 command.Parameters.Add("@RawData",System.Data.SqlDbType.VarBinary,Int32.MaxValue).Value = ReadImage2ByteArray(ADefDataImage.GetImage());
                 command.Connection = DBController.GetAnchorsDefinitionConnection();
                 
-                iserror = false;
                 iserror = false;
                 try
                 {

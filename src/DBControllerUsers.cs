@@ -61,7 +61,6 @@ namespace MShapeGUI
 			command.Parameters.Add("@UserName", SqlDbType.NVarChar, 255).Value=user;
 			command.Connection = sqlConnectionAnchorsDefinition;
 			transactionerror=false;
-			transactionerror=false;
 			try
 			{   
 				dataGet=command.ExecuteReader();
@@ -113,7 +112,6 @@ namespace MShapeGUI
 			
 			command.Connection = sqlConnectionAnchorsDefinition;
 			transactionerror=false;
-			transactionerror=false;
 			try
 			{   
 				m_currentiduser =System.Convert.ToInt32(command.ExecuteScalar().ToString());
@@ -151,7 +149,6 @@ namespace MShapeGUI
 				command.CommandText= "dbo.AT_UpdateUserRights";
 				command.CommandType = CommandType.StoredProcedure;
 				command.Connection = sqlConnectionAnchorsDefinition;
-				transactionerror=false;
 				transactionerror=false;
 				try
 				{   
